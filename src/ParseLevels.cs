@@ -1,0 +1,417 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// Editor tool that reads targetTextAsset line by line and appends one MissionProfile per "Mission
+/// " block to targetSaveToMissionScriptableObject.listMissionProfile. ExecuteInEditMode lets it run
+/// outside play mode.
+/// </summary>
+[ExecuteInEditMode]
+public class ParseLevels : MonoBehaviour
+{
+    //------------------------------------------------------
+    public static ParseLevels Instance
+    {
+        get
+        {
+            // Awake may not have run yet, or the object may have been destroyed (Unity's null
+            // check), so the scene is searched on demand.
+            if(_instance == null)
+            {
+                _instance = GameObject.FindObjectOfType<ParseLevels>();
+            }
+            return _instance;
+        }
+    }
+    private static ParseLevels _instance;
+    //------------------------------------------------------
+
+    public string path = "Assets/Resources/";
+    public TextAsset targetTextAsset;
+    public MissionScriptableObject targetSaveToMissionScriptableObject;
+
+    private List<string> Lines;
+    
+   void Awake()
+    {
+        _instance = this; 
+    }
+    
+    public void LoadLines()
+    {
+        var text = targetTextAsset.text;
+        text.Replace("\r", string.Empty);
+
+        // Blank lines are dropped, so Lines indices do not match file line numbers. Any "\r" from
+        // CRLF files stays at line ends here and is stripped per line while parsing.
+        Lines = targetTextAsset.text.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries).ToList();
+    }
+
+    /// <summary>
+    /// Appends to the existing list without clearing it, so each run adds the file's missions
+    /// again. callBack0 runs after the last mission is stored.
+    /// </summary>
+    public void FilterTextAsset(Action<string> callBack, Action callBack0, Action<MissionScriptableObject> callBack1)
+    {
+        Debug.Log("Start Load text files");
+        LoadLines();
+        Debug.Log("Start Parse");
+
+
+        MissionProfile mission_profile = new MissionProfile();
+        bool newmission = false;
+        string str = string.Empty;
+        int stage = 0;
+        for (int l = 0; l < Lines.Count; l++)
+        {
+            str = Lines[l];
+            str = str.Replace("\r", string.Empty).Replace("\t", string.Empty);
+            if (!string.IsNullOrEmpty(str))
+            {
+                // Matching is by substring anywhere in the line. "DAY " is checked first, so a
+                // line holding both is a day header. A value line whose text contains "DAY " or
+                // "Mission " is also taken as a header.
+                if (str.Contains("DAY "))
+                {
+                    stage = 1;
+                }
+                else if (str.Contains("Mission "))
+                {
+                    stage = 2;
+                }
+                else
+                {
+                    stage = 3;
+                }
+
+                // Any header closes the mission being built. newmission is cleared after storing,
+                // so the same profile is never added twice.
+                if (stage == 1 || stage == 2)
+                {
+                    if (newmission)
+                    {
+                        targetSaveToMissionScriptableObject.listMissionProfile.Add(mission_profile);
+                        newmission = false;
+                    }
+                }
+
+                if (stage == 2)
+                {
+                    // Key:value lines before the first "Mission " header write into the initial
+                    // profile, which is never stored because newmission is still false.
+                    mission_profile = new MissionProfile();
+                    newmission = true;
+                }
+                if (stage == 1)
+                {
+                    // The day number is only logged and is not kept in any profile. Example: "DAY
+                    // 3" becomes "3", which parses to 3.
+                    string temporally_buffer = str;
+                    temporally_buffer = temporally_buffer.Replace("DAY", string.Empty).Replace(" ",string.Empty);
+                    int stage_number = 0;
+                    if (int.TryParse(temporally_buffer, out stage_number))
+                    {
+                        print($"dayNumber = [{stage_number}]");
+                    }else
+                    {
+                        print("ERROR dayNumber String could not be parsed.");
+                    }
+                }
+
+                if (stage == 3)
+                {
+                    str = str.Replace("\r", string.Empty).Replace("\t",string.Empty);
+                    // Exactly two parts are required. "kills:5" gives ["kills","5"]. A value
+                    // containing ':' gives three or more parts, and "kills:" gives one, so both
+                    // lines are rejected. Parts are not trimmed, so "kills :5" has the key "kills
+                    // " and matches no case.
+                    var splitStr = str.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries).ToList();
+
+                    if (splitStr.Count == 2)
+                    {
+                        mission_profile = SetMissionProfile(mission_profile,splitStr[0],splitStr[1]);
+                    }
+                    else
+                    {
+                        // l is the index into Lines after blank lines were removed, not the file's
+                        // line number.
+                        print($"Error in line: {l}.\n"+str);
+                    }
+                }
+            }
+        }
+
+        // The last mission has no following header to close it, so it is stored here.
+        if(newmission)
+        {
+            targetSaveToMissionScriptableObject.listMissionProfile.Add(mission_profile);
+        }
+        callBack0.Invoke();
+        Debug.Log("Finish Parse!");
+    }
+    
+
+    /// <summary>
+    /// Keys are case-sensitive. An unknown key falls through the switch and leaves the profile
+    /// unchanged. The caller assigns the result back.
+    /// </summary>
+    private MissionProfile SetMissionProfile(MissionProfile missionProfile, string keyStr, string valueStr)
+    {
+        var target = missionProfile;
+
+        bool bufBool = false;
+        int  bufInt = 0;
+
+        switch (keyStr)
+        {
+            case "missionTypeDuration":
+                 var mtd = GetMissionTypeDurationByStringName(valueStr);
+                target.missionTypeDuration = mtd;
+                break;
+            case "missionBasicGoal":
+                var mbg = GetMissionBasicGoalByStringName(valueStr);
+                target.missionBasicGoal = mbg;
+                break;
+            case "mission_time":
+                bufInt = ParseInt(valueStr);
+                target.mission_time = bufInt;
+                break;
+            case "use_mission_time":
+                bufBool = ParseBool(valueStr);
+                target.use_mission_time = bufBool;
+                break;
+            case "survive_time":
+                bufInt = ParseInt(valueStr);
+                target.survive_time = bufInt;
+                break;
+            case "survive_without_sprint":
+                bufBool = ParseBool(valueStr);
+                target.survive_without_sprint = bufBool;
+                break;
+            case "survive_without_kill":
+                bufBool = ParseBool(valueStr);
+                target.survive_without_kill = bufBool;
+                break;
+            case "kills":
+                bufInt = ParseInt(valueStr);
+                target.kills = bufInt;
+                break;
+            case "kill_type_character":
+                var kill_type_character = GetNameSetProfileByStringName(valueStr);
+                target.kill_type_character = kill_type_character;
+                break;
+            case "kill_only_kill_type_character":
+                bufBool = ParseBool(valueStr);
+                target.kill_only_kill_type_character = bufBool;
+                break;
+            case "kill_with_sprint":
+                bufBool = ParseBool(valueStr);
+                target.kill_with_sprint = bufBool;
+                break;
+            case "kill_without_sprint":
+                bufBool = ParseBool(valueStr);
+                target.kill_without_sprint = bufBool;
+                break;
+            case "win_game_mode":
+                bufInt = ParseInt(valueStr);
+                target.win_game_mode = bufInt;
+                break;
+            case "played_game_mode":
+                bufInt = ParseInt(valueStr);
+                target.played_game_mode = bufInt;
+                break;
+            case "count_earn_money":
+                bufInt = ParseInt(valueStr);
+                target.count_earn_money = bufInt;
+                break;
+            case "game_mode":
+                var game_mode = GetGameModeByStringName(valueStr);
+                target.game_mode = game_mode;
+                break;
+            case "play_type_character":
+                var play_type_character = GetNameSetProfileByStringName(valueStr);
+                target.play_type_character = play_type_character;
+                break;
+            case "use_play_type_character":
+                bufBool = ParseBool(valueStr);
+                target.use_play_type_character = bufBool;
+                break;
+            case "text_mission_completed":
+                target.text_mission_completed = valueStr;
+                break;
+            case "text_title_in_card":
+                target.text_title_in_card = valueStr;
+                break;
+            case "text_description_in_card":
+                target.text_description_in_card = valueStr;
+                break;
+            case "count_award_mission_completed":
+                bufInt = ParseInt(valueStr);
+                target.count_award_mission_completed = bufInt;
+                break;
+        }
+
+        return target;
+    }
+
+    private int ParseInt(string str)
+    {
+        int outValueInt = 0;
+        if (int.TryParse(str, out outValueInt))
+        {
+            return outValueInt;
+        }
+        else
+        {
+            print("ERROR ParseValue String could not be parsed.");
+            // Int32.MinValue marks an unparsable number and is stored into the field as is.
+            return Int32.MinValue;
+        }
+    }
+    /// <summary>
+    /// Only lowercase "true" and "false" are accepted. "True" or " true" logs an error and yields
+    /// false.
+    /// </summary>
+    private bool ParseBool(string str)
+    {
+        bool outVBool;
+        outVBool = false;
+
+        if (str == "true")
+        {
+            outVBool = true;
+        }
+        else if (str == "false")
+        {
+            outVBool = false;
+        }
+        else
+        {
+            print("ERROR ParseBool String could not be parsed.");
+        }
+
+        return outVBool;
+    }
+
+    
+    /// <summary>
+    /// Unknown names log an error and fall back to Session.
+    /// </summary>
+    private MissionTypeDuration GetMissionTypeDurationByStringName(string keyStr)
+    {
+        MissionTypeDuration targetProfile = MissionTypeDuration.Session;
+
+        switch (keyStr)
+        {
+            case "Session":
+                targetProfile = MissionTypeDuration.Session;
+                break;
+            case "Collective":
+                targetProfile = MissionTypeDuration.Collective;
+                break;
+            default:
+                print("ERROR GetMissionTypeDurationByStringName String could not be parsed.");
+                print("keyStr=" + keyStr);
+                break;
+        }
+        return targetProfile;
+    }
+
+    private MissionBasicGoal GetMissionBasicGoalByStringName(string keyStr)
+    {
+        // Unknown names fall back to KILL, so a typo silently becomes a kill goal.
+        MissionBasicGoal targetProfile = MissionBasicGoal.KILL;
+
+        switch (keyStr)
+        {
+            case "KILL":
+                targetProfile = MissionBasicGoal.KILL;
+                break;
+            case "SURVIVE":
+                targetProfile = MissionBasicGoal.SURVIVE;
+                break;
+            case "PLAYMODE":
+                targetProfile = MissionBasicGoal.PLAYMODE;
+                break;
+            case "WINMODE":
+                targetProfile = MissionBasicGoal.WINMODE;
+                break;
+            case "EARNMONEY":
+                targetProfile = MissionBasicGoal.EARNMONEY;
+                break;
+            default:
+                print("ERROR GetMissionBasicGoalByStringName String could not be parsed.");
+                print("keyStr="+keyStr);
+                break;
+        }
+        return targetProfile;
+    }
+
+    private Equipment.NameSetProfile GetNameSetProfileByStringName(string keyStr)
+    {
+        // Unknown names, including an empty value, fall back to NONE.
+        Equipment.NameSetProfile targetProfile = Equipment.NameSetProfile.NONE;
+
+        switch (keyStr)
+        {
+            case "PYGMY":
+                targetProfile = Equipment.NameSetProfile.PYGMY;
+                break;
+            case "INDIAN":
+                targetProfile = Equipment.NameSetProfile.INDIAN;
+                break;
+            case "DARK_LORD":
+                targetProfile = Equipment.NameSetProfile.DARK_LORD;
+                break;
+            case "ELF":
+                targetProfile = Equipment.NameSetProfile.ELF;
+                break;
+            case "KNIGHT":
+                targetProfile = Equipment.NameSetProfile.KNIGHT;
+                break;
+            case "VIKING":
+                targetProfile = Equipment.NameSetProfile.VIKING;
+                break;
+            case "ANGEL":
+                targetProfile = Equipment.NameSetProfile.ANGEL;
+                break;
+            case "SAMURAI":
+                targetProfile = Equipment.NameSetProfile.SAMURAI;
+                break;
+            case "RAGNAROK":
+                targetProfile = Equipment.NameSetProfile.RAGNAROK;
+                break;
+            default:
+                print("ERROR GetNameSetProfileByStringName String could not be parsed.");
+                print("keyStr=" + keyStr);
+                break;
+        }
+        return targetProfile;
+    }
+
+    private GameMode GetGameModeByStringName(string keyStr)
+    {
+        // Unknown names fall back to NONE.
+        GameMode targetProfile = GameMode.NONE;
+
+        switch (keyStr)
+        {
+            case "CLASSIC":
+                targetProfile = GameMode.CLASSIC;
+                break;
+            case "KING":
+                targetProfile = GameMode.KING;
+                break;
+            case "TEAM":
+                targetProfile = GameMode.TEAM;
+                break;
+            default:
+                print("ERROR GetGameModeByStringName String could not be parsed.");
+                print("keyStr=" + keyStr);
+                break;
+        }
+        return targetProfile;
+    }
+}
