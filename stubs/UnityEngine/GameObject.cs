@@ -1,0 +1,225 @@
+// Stand-in for the engine's API: GameObject, Component and Behaviour.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        Transform m_transform;
+        internal bool activeFlag = true;
+        internal bool isAsset;
+        string m_tag = "Untagged";
+        public int layer;
+        public bool isStatic;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, false) { }
+        public GameObject(string name, params Type[] components) : this(name, false)
+        {
+            foreach (var t in components) AddComponent(t);
+        }
+        internal GameObject(string name, bool asset)
+        {
+            this.name = name;
+            isAsset = asset;
+            m_transform = new Transform();
+            Attach(m_transform);
+            Engine.Register(this);
+        }
+
+        public Transform transform { get { return m_transform; } }
+        public GameObject gameObject { get { return this; } }
+        public string tag { get { return m_tag; } set { m_tag = value ?? "Untagged"; } }
+        public bool CompareTag(string t) { return m_tag == t; }
+        public bool activeSelf { get { return activeFlag; } }
+        public bool activeInHierarchy
+        {
+            get
+            {
+                for (Transform t = m_transform; t != null; t = t.parent) if (!t.gameObject.activeFlag) return false;
+                return !destroyed;
+            }
+        }
+        /// <summary>In the scene, active, not destroyed: its scripts live.</summary>
+        internal bool IsLive { get { return !isAsset && activeInHierarchy; } }
+
+        public void SetActive(bool value)
+        {
+            if (activeFlag == value || destroyed) return;
+            activeFlag = value;
+            Engine.Refresh(this);
+        }
+
+        internal Component Attach(Component c)
+        {
+            c.go = this;
+            components.Add(c);
+            return c;
+        }
+
+        // ---- components ----
+        public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+        public Component AddComponent(Type type)
+        {
+            if (typeof(Transform).IsAssignableFrom(type))
+            {
+                if (type == typeof(RectTransform) && !(m_transform is RectTransform))
+                {
+                    var rt = new RectTransform();
+                    rt.go = this;
+                    m_transform.ReplaceWith(rt);
+                    components[components.IndexOf(m_transform)] = rt;
+                    m_transform.destroyed = true;
+                    m_transform = rt;
+                }
+                return m_transform;
+            }
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
+                    if (need != null && GetComponent(need) == null) AddComponent(need);
+            var c = (Component)Activator.CreateInstance(type, true);
+            Attach(c);
+            if (c is MonoBehaviour) Engine.AddBehaviour((MonoBehaviour)c);
+            return c;
+        }
+
+        public T GetComponent<T>() { foreach (var c in components) if (c is T) return (T)(object)c; return default(T); }
+        public Component GetComponent(Type t) { foreach (var c in components) if (t.IsInstanceOfType(c)) return c; return null; }
+        public Component GetComponent(string typeName) { foreach (var c in components) if (c.GetType().Name == typeName) return c; return null; }
+        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(components.OfType<T>()); }
+        public Component[] GetComponents(Type t) { return components.Where(t.IsInstanceOfType).ToArray(); }
+
+        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return InTree<T>(includeInactive).FirstOrDefault(); }
+        public Component GetComponentInChildren(Type t) { return GetComponentInChildren(t, false); }
+        public Component GetComponentInChildren(Type t, bool includeInactive) { return InTree<Component>(includeInactive).FirstOrDefault(t.IsInstanceOfType); }
+        public T[] GetComponentsInChildren<T>() { return InTree<T>(false).ToArray(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return InTree<T>(includeInactive).ToArray(); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(InTree<T>(includeInactive)); }
+        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return InTree<Component>(includeInactive).Where(t.IsInstanceOfType).ToArray(); }
+        IEnumerable<T> InTree<T>(bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) yield break;
+            foreach (var c in components.OfType<T>().ToArray()) yield return c;
+            foreach (var child in m_transform.children.ToArray())
+                foreach (var c in child.gameObject.InTree<T>(includeInactive)) yield return c;
+        }
+
+        public T GetComponentInParent<T>() { return GetComponentsInParent<T>().FirstOrDefault(); }
+        public T GetComponentInParent<T>(bool includeInactive) { return GetComponentsInParent<T>(includeInactive).FirstOrDefault(); }
+        public Component GetComponentInParent(Type t) { return GetComponentsInParent<Component>().FirstOrDefault(t.IsInstanceOfType); }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            for (Transform t = m_transform; t != null; t = t.parent)
+                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.components.OfType<T>());
+            return list.ToArray();
+        }
+
+        // ---- messages ----
+        public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
+        public void SendMessage(string method, object value, SendMessageOptions options)
+        {
+            bool received = false;
+            foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
+                received |= Engine.CallByName(mb, method, value);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + method + " has no receiver!");
+        }
+        public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            for (Transform t = m_transform; t != null; t = t.parent) t.gameObject.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
+        }
+        public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
+        public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
+        public void BroadcastMessage(string method, object value, SendMessageOptions options)
+        {
+            foreach (var mb in InTree<MonoBehaviour>(false).ToArray()) Engine.CallByName(mb, method, value);
+        }
+
+        // ---- finding ----
+        public static GameObject Find(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            if (name.IndexOf('/') < 0) return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+            bool absolute = name.StartsWith("/");
+            string path = name.TrimStart('/');
+            int slash = path.IndexOf('/');
+            string first = slash < 0 ? path : path.Substring(0, slash);
+            foreach (var g in Engine.SceneObjects())
+            {
+                if (g.name != first || (absolute && g.transform.parent != null)) continue;
+                Transform t = slash < 0 ? g.transform : g.transform.Find(path.Substring(slash + 1));
+                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+            }
+            return null;
+        }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject[] FindGameObjectsWithTag(string tag)
+        {
+            return Engine.SceneObjects().Where(g => g.m_tag == tag && g.activeInHierarchy).ToArray();
+        }
+    }
+
+    public class Component : Object
+    {
+        internal GameObject go;
+        public GameObject gameObject { get { return go; } }
+        public Transform transform { get { return go == null ? null : go.transform; } }
+        public override string name { get { return go == null ? base.name : go.name; } set { if (go != null) go.name = value; else base.name = value; } }
+        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public bool CompareTag(string t) { return go.CompareTag(t); }
+
+        public T GetComponent<T>() { return go.GetComponent<T>(); }
+        public Component GetComponent(Type t) { return go.GetComponent(t); }
+        public Component GetComponent(string typeName) { return go.GetComponent(typeName); }
+        public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
+        public T[] GetComponents<T>() { return go.GetComponents<T>(); }
+        public void GetComponents<T>(List<T> results) { go.GetComponents(results); }
+        public Component[] GetComponents(Type t) { return go.GetComponents(t); }
+        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
+        public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
+        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { go.GetComponentsInChildren(includeInactive, results); }
+        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
+
+        public void SendMessage(string method) { go.SendMessage(method); }
+        public void SendMessage(string method, object value) { go.SendMessage(method, value); }
+        public void SendMessage(string method, SendMessageOptions options) { go.SendMessage(method, options); }
+        public void SendMessage(string method, object value, SendMessageOptions options) { go.SendMessage(method, value, options); }
+        public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(method, value, options); }
+        public void BroadcastMessage(string method) { go.BroadcastMessage(method); }
+        public void BroadcastMessage(string method, object value) { go.BroadcastMessage(method, value); }
+        public void BroadcastMessage(string method, object value, SendMessageOptions options) { go.BroadcastMessage(method, value, options); }
+    }
+
+    public class Behaviour : Component
+    {
+        internal bool enabledFlag = true;
+        public bool enabled
+        {
+            get { return enabledFlag; }
+            set
+            {
+                if (enabledFlag == value) return;
+                enabledFlag = value;
+                if (this is MonoBehaviour && !destroyed) Engine.UpdateState((MonoBehaviour)this);
+            }
+        }
+        public bool isActiveAndEnabled { get { return enabledFlag && go != null && go.activeInHierarchy; } }
+    }
+}
