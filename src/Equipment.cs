@@ -28,6 +28,7 @@ public class Equipment : MonoBehaviour
         ANGEL,
         SAMURAI,
         RAGNAROK,
+        ALL,
     }
     [System.Serializable]
     public struct SetProfile

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Equipment;
+using static Equipment;
 using UnityEngine;
 
 /// <summary>
@@ -130,6 +130,7 @@ public class MissionController : MonoBehaviour
             missionStateData.isCompleted = false;
             missionStateData.isShowedMissionCompleted = false;
             missionStateData.missionProfileCounterSession = new MissionProfile();
+            missionStateData.missionProfileCounterGlobal = new MissionProfile();
             list.Add(missionStateData);
         }
         return list;

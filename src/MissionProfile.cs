@@ -1,7 +1,46 @@
 using System;
 using System.Collections.Generic;
-using Equipment;
+using static Equipment;
 using UnityEngine;
+
+/// <summary>
+/// One mission as ParseLevels reads it: goal, duration kind, targets (a target of 0 is not
+/// checked), conditions, card texts and award. Also used as a counter holder by MissionStateData.
+/// </summary>
+[Serializable]
+public class MissionProfile
+{
+    public MissionTypeDuration missionTypeDuration;
+    public MissionBasicGoal missionBasicGoal;
+
+    public int mission_time;
+    public bool use_mission_time;
+
+    public int survive_time;
+    public bool survive_without_sprint;
+    public bool survive_without_kill;
+
+    public int kills;
+    public NameSetProfile kill_type_character;
+    public bool kill_only_kill_type_character;
+    public bool kill_with_sprint;
+    public bool kill_without_sprint;
+
+    public int win_game_mode;
+    public int played_game_mode;
+    public int count_earn_money;
+
+    // The parser has no name for ALL, so a mission without a game_mode line tracks in every mode.
+    public GameMode game_mode = GameMode.ALL;
+    public NameSetProfile play_type_character;
+    public bool use_play_type_character;
+
+    public string text_mission_completed;
+    public string text_title_in_card;
+    public string text_description_in_card;
+
+    public int count_award_mission_completed;
+}
 
 /// <summary>
 /// Each saved random profile is stored as JSON of this wrapper, under its "missionProfile" field.

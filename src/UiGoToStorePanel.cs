@@ -47,5 +47,6 @@ public class UiGoToStorePanel : MonoBehaviour {
     {
         targetPanel.SetActive(false);
         lockPanel.SetActive(false);
+        AllGamePopUpManager.Instance.OpenPopUp(AllGamePopUpManager.NamePopUp.STORE);
     }
 }

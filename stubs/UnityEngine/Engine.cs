@@ -3,32 +3,24 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 
 namespace UnityEngine
 {
+    /// <summary>Game time, advanced by Engine.Step in fixed steps.</summary>
     public static class Time
     {
-        internal static double timeD, unscaledD;
-        internal static double fixedAccum;
+        internal static double timeD, fixedAccum;
         static float m_timeScale = 1;
         public static float time { get { return (float)timeD; } }
-        public static float timeSinceLevelLoad { get { return (float)timeD; } }
-        public static float fixedTime { get { return (float)timeD; } }
-        public static float unscaledTime { get { return (float)unscaledD; } }
-        public static float realtimeSinceStartup { get { return (float)unscaledD; } }
         public static float deltaTime { get; internal set; }
-        public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = Engine.FixedDeltaTime;
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
         public static float timeScale { get { return m_timeScale; } set { m_timeScale = Math.Max(0, value); } }
         public static int frameCount { get; internal set; }
         internal static void Reset()
         {
-            timeD = unscaledD = fixedAccum = 0; m_timeScale = 1; frameCount = 0;
-            deltaTime = unscaledDeltaTime = 0; fixedDeltaTime = Engine.FixedDeltaTime;
+            timeD = fixedAccum = 0; m_timeScale = 1; frameCount = 0; deltaTime = 0; fixedDeltaTime = Engine.FixedDeltaTime;
         }
     }
 
@@ -43,10 +35,9 @@ namespace UnityEngine
         static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<Object> pendingDestroys = new List<Object>();
         static readonly List<KeyValuePair<Object, double>> delayedDestroys = new List<KeyValuePair<Object, double>>();
-        static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
 
         class Invocation { public MonoBehaviour target; public string method; public double at; public float repeat; }
-        enum Phase { Update, Fixed, EndOfFrame }
+        enum Phase { Update, EndOfFrame }
 
         // ---------------- runner API ----------------
         /// <summary>Destroys every object and clears timers, coroutines, resources and time (PlayerPrefs stay).</summary>
@@ -61,18 +52,18 @@ namespace UnityEngine
             pendingDestroys.Clear(); delayedDestroys.Clear();
             Time.Reset();
             Resources.Clear();
-            Physics2D.ResetContacts();
+            Physics2D.Reset();
+            Camera.all.Clear();
             GUI.lastLabel = null;
         }
 
-        /// <summary>One frame: Start, Update, coroutines and Invoke, FixedUpdate and triggers, LateUpdate, OnGUI, end of frame, destroys.</summary>
+        /// <summary>One frame: Start, Update, coroutines and Invoke, FixedUpdate and triggers, LateUpdate, OnGUI, end of frame, destroys.
+        /// Time.time advances by FixedDeltaTime (times Time.timeScale) at its beginning.</summary>
         public static void Step()
         {
             ProcessDestroys();
             Time.frameCount++;
-            Time.unscaledDeltaTime = FixedDeltaTime;
             Time.deltaTime = FixedDeltaTime * Time.timeScale;
-            Time.unscaledD += FixedDeltaTime;
             Time.timeD += Time.deltaTime;
 
             foreach (var mb in behaviours.ToArray())
@@ -80,7 +71,7 @@ namespace UnityEngine
                 {
                     mb.started = true;
                     var r = Call(mb, "Start") as IEnumerator;
-                    if (r != null) StartCoroutine(mb, r, "Start");
+                    if (r != null) StartCoroutine(mb, r);
                 }
             CallAll("Update");
             RunCoroutines(Phase.Update);
@@ -93,8 +84,7 @@ namespace UnityEngine
                 Time.fixedAccum -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
                 CallAll("FixedUpdate");
-                Physics2D.Simulate(Time.fixedDeltaTime);
-                RunCoroutines(Phase.Fixed);
+                Physics2D.Simulate();
             }
             Time.deltaTime = dt;
             CallAll("LateUpdate");
@@ -147,6 +137,7 @@ namespace UnityEngine
         }
 
         internal static void AddBehaviour(MonoBehaviour mb) { behaviours.Add(mb); UpdateState(mb); }
+        internal static void Track(MonoBehaviour mb) { behaviours.Add(mb); }
 
         // ---------------- life cycle ----------------
         /// <summary>Brings the scripts of root and its children in line with their active state (Awake, OnEnable, OnDisable).</summary>
@@ -170,61 +161,73 @@ namespace UnityEngine
         static void CallAll(string method)
         {
             foreach (var mb in behaviours.ToArray())
-                if (!mb.destroyed && mb.onEnabledCalled && mb.started && FindMethod(mb.GetType(), method, 0) != null) Call(mb, method);
+                if (!mb.destroyed && mb.onEnabledCalled && mb.started) Call(mb, method);
         }
 
         static object Call(MonoBehaviour mb, string method)
         {
-            var m = FindMethod(mb.GetType(), method, 0);
-            return m == null ? null : Invoke(mb, m, null);
+            var h = FindMethod(mb.GetType(), method, 0);
+            return h == null ? null : Invoke(mb, h, null);
         }
 
-        static object Invoke(MonoBehaviour mb, MethodInfo m, object[] args)
+        static object Invoke(MonoBehaviour mb, Handler h, object arg)
         {
-            try { return m.Invoke(mb, args); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+            try { return h.call(mb, arg); }
+            catch (Exception e) { Debug.LogException(e); return null; }
         }
 
         /// <summary>Calls a method by name (private included) with no argument or one; false when the script has none.</summary>
         internal static bool CallByName(MonoBehaviour mb, string method, object value)
         {
             Type t = mb.GetType();
-            var m = FindMethod(t, method, value != null ? 1 : 0) ?? FindMethod(t, method, value != null ? 0 : 1);
-            if (m == null) return false;
-            var ps = m.GetParameters();
-            object[] args = null;
-            if (ps.Length == 1)
-                args = new[] { value ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
-            Invoke(mb, m, args);
+            var h = FindMethod(t, method, value != null ? 1 : 0) ?? FindMethod(t, method, value != null ? 0 : 1);
+            if (h == null) return false;
+            if (value == null && h.argType != null && h.argType.IsValueType) value = Activator.CreateInstance(h.argType);
+            Invoke(mb, h, value);
             return true;
         }
 
-        /// <summary>Finds an instance method by name on the type or its bases (private included); argCount -1 for any.</summary>
-        internal static MethodInfo FindMethod(Type type, string name, int argCount)
+        /// <summary>A script method found by name, compiled to a fast call (target, argument) -> result.</summary>
+        internal sealed class Handler { public Func<object, object, object> call; public Type argType; }
+        static readonly Dictionary<(Type, string, int), Handler> handlers = new Dictionary<(Type, string, int), Handler>();
+
+        /// <summary>Finds an instance method by name on the type or its bases (private included) taking argCount (0 or 1) arguments.</summary>
+        internal static Handler FindMethod(Type type, string name, int argCount)
         {
-            string key = type.FullName + "|" + name + "|" + argCount;
-            MethodInfo found;
-            if (methodCache.TryGetValue(key, out found)) return found;
-            for (Type t = type; found == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(m => m.Name == name && !m.IsGenericMethodDefinition && (argCount < 0 || m.GetParameters().Length == argCount));
-            methodCache[key] = found;
-            return found;
+            Handler h;
+            if (handlers.TryGetValue((type, name, argCount), out h)) return h;
+            MethodInfo m = null;
+            for (Type t = type; m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                    .FirstOrDefault(x => x.Name == name && !x.IsGenericMethodDefinition && x.GetParameters().Length == argCount);
+            if (m != null)
+            {
+                var target = Expression.Parameter(typeof(object));
+                var arg = Expression.Parameter(typeof(object));
+                var ps = m.GetParameters();
+                Expression call = Expression.Call(Expression.Convert(target, m.DeclaringType), m, ps.Select(p => Expression.Convert(arg, p.ParameterType)));
+                Expression body = m.ReturnType == typeof(void) ? Expression.Block(call, Expression.Constant(null)) : (Expression)Expression.Convert(call, typeof(object));
+                h = new Handler { call = Expression.Lambda<Func<object, object, object>>(body, target, arg).Compile(), argType = ps.Length == 1 ? ps[0].ParameterType : null };
+            }
+            return handlers[(type, name, argCount)] = h;
         }
 
         /// <summary>Calls method(arg) on every script of go (disabled ones too, like the engine's physics messages).</summary>
         internal static void Message(GameObject go, string method, object arg)
         {
             if (go == null || go.destroyed) return;
-            foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
+            var list = go.components;
+            for (int i = 0; i < list.Count; i++)
             {
-                var m = FindMethod(mb.GetType(), method, 1);
-                if (m != null && !mb.destroyed) Invoke(mb, m, new[] { arg });
+                var mb = list[i] as MonoBehaviour;
+                if (mb == null || mb.destroyed) continue;
+                var h = FindMethod(mb.GetType(), method, 1);
+                if (h != null) Invoke(mb, h, arg);
             }
         }
 
         // ---------------- coroutines ----------------
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!owner.go.IsLive)
@@ -232,7 +235,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, methodName = name, Root = routine };
+            var co = new Coroutine { owner = owner, Root = routine };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
@@ -272,7 +275,6 @@ namespace UnityEngine
         {
             object y = co.waitingFor;
             if (y is WaitForEndOfFrame) return phase == Phase.EndOfFrame;
-            if (y is WaitForFixedUpdate) return phase == Phase.Fixed;
             if (phase != Phase.Update) return false;
             if (y is WaitForSeconds) return Time.timeD >= co.resumeAt - Eps;
             if (y is Coroutine) return ((Coroutine)y).done;
@@ -295,10 +297,6 @@ namespace UnityEngine
         {
             invokes.RemoveAll(i => i.target == (object)mb && (method == null || i.method == method));
         }
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Any(i => i.target == (object)mb && (method == null || i.method == method));
-        }
 
         static void RunInvokes()
         {
@@ -319,8 +317,10 @@ namespace UnityEngine
             else delayedDestroys.Add(new KeyValuePair<Object, double>(obj, Time.timeD + delay));
         }
 
+        static bool dirty;
         static void ProcessDestroys()
         {
+            if (dirty) { objects.RemoveAll(o => o.destroyed); behaviours.RemoveAll(b => b.destroyed); dirty = false; }
             if (pendingDestroys.Count == 0 && delayedDestroys.Count == 0) return;
             var due = pendingDestroys.ToList();
             pendingDestroys.Clear();
@@ -347,7 +347,7 @@ namespace UnityEngine
                     g.destroyed = true;
                     foreach (var c in g.components) Forget(c);
                 }
-                objects.RemoveAll(o => o.destroyed);
+                dirty = true;
             }
             else if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted.");
             else if (obj is Component)
@@ -367,7 +367,7 @@ namespace UnityEngine
             c.destroyed = true;
             var mb = c as MonoBehaviour;
             if (mb == null) return;
-            behaviours.Remove(mb);
+            dirty = true;
             StopCoroutines(mb, co => true);
             CancelInvokes(mb, null);
         }

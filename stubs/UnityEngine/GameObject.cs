@@ -15,14 +15,9 @@ namespace UnityEngine
         internal bool isAsset;
         string m_tag = "Untagged";
         public int layer;
-        public bool isStatic;
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -63,6 +58,7 @@ namespace UnityEngine
         }
 
         // ---- components ----
+        /// <summary>Adds a script (Awake and OnEnable run at once on an active scene object); a RectTransform replaces the Transform.</summary>
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type type)
         {
@@ -79,9 +75,6 @@ namespace UnityEngine
                 }
                 return m_transform;
             }
-            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var need in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (need != null && GetComponent(need) == null) AddComponent(need);
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (c is MonoBehaviour) Engine.AddBehaviour((MonoBehaviour)c);
@@ -90,20 +83,10 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T) return (T)(object)c; return default(T); }
         public Component GetComponent(Type t) { foreach (var c in components) if (t.IsInstanceOfType(c)) return c; return null; }
-        public Component GetComponent(string typeName) { foreach (var c in components) if (c.GetType().Name == typeName) return c; return null; }
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(components.OfType<T>()); }
         public Component[] GetComponents(Type t) { return components.Where(t.IsInstanceOfType).ToArray(); }
-
-        public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return InTree<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInChildren(Type t) { return GetComponentInChildren(t, false); }
-        public Component GetComponentInChildren(Type t, bool includeInactive) { return InTree<Component>(includeInactive).FirstOrDefault(t.IsInstanceOfType); }
-        public T[] GetComponentsInChildren<T>() { return InTree<T>(false).ToArray(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return InTree<T>(includeInactive).ToArray(); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(InTree<T>(includeInactive)); }
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return InTree<Component>(includeInactive).Where(t.IsInstanceOfType).ToArray(); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return InTree<T>(includeInactive).FirstOrDefault(); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return InTree<T>(includeInactive).ToArray(); }
         IEnumerable<T> InTree<T>(bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) yield break;
@@ -111,23 +94,16 @@ namespace UnityEngine
             foreach (var child in m_transform.children.ToArray())
                 foreach (var c in child.gameObject.InTree<T>(includeInactive)) yield return c;
         }
-
-        public T GetComponentInParent<T>() { return GetComponentsInParent<T>().FirstOrDefault(); }
-        public T GetComponentInParent<T>(bool includeInactive) { return GetComponentsInParent<T>(includeInactive).FirstOrDefault(); }
-        public Component GetComponentInParent(Type t) { return GetComponentsInParent<Component>().FirstOrDefault(t.IsInstanceOfType); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        public T GetComponentInParent<T>()
         {
-            var list = new List<T>();
             for (Transform t = m_transform; t != null; t = t.parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.components.OfType<T>());
-            return list.ToArray();
+                if (t.gameObject.activeInHierarchy) { T c = t.gameObject.GetComponent<T>(); if (c != null) return c; }
+            return default(T);
         }
 
-        // ---- messages ----
-        public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
+        // ---- messages (by method name, private methods included) ----
         public void SendMessage(string method, SendMessageOptions options) { SendMessage(method, null, options); }
-        public void SendMessage(string method, object value, SendMessageOptions options)
+        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
             foreach (var mb in components.OfType<MonoBehaviour>().ToArray())
@@ -135,19 +111,17 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + method + " has no receiver!");
         }
-        public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        /// <summary>SendMessage to this object and all its active children.</summary>
+        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
-            for (Transform t = m_transform; t != null; t = t.parent) t.gameObject.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
-        }
-        public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
-        public void BroadcastMessage(string method, object value, SendMessageOptions options)
-        {
-            foreach (var mb in InTree<MonoBehaviour>(false).ToArray()) Engine.CallByName(mb, method, value);
+            bool received = false;
+            foreach (var mb in InTree<MonoBehaviour>(false).ToArray()) received |= Engine.CallByName(mb, method, value);
+            if (!received && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("BroadcastMessage " + method + " has no receiver!");
         }
 
-        // ---- finding ----
+        // ---- finding (active scene objects only) ----
+        /// <summary>By name, or by a path "a/b" ("/a/b" from a root).</summary>
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
@@ -164,8 +138,7 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
+        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             return Engine.SceneObjects().Where(g => g.m_tag == tag && g.activeInHierarchy).ToArray();
@@ -183,33 +156,20 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type t) { return go.GetComponent(t); }
-        public Component GetComponent(string typeName) { return go.GetComponent(typeName); }
-        public bool TryGetComponent<T>(out T component) { return go.TryGetComponent(out component); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public void GetComponents<T>(List<T> results) { go.GetComponents(results); }
-        public Component[] GetComponents(Type t) { return go.GetComponents(t); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { go.GetComponentsInChildren(includeInactive, results); }
+        public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) { return go.GetComponentsInParent<T>(includeInactive); }
 
-        public void SendMessage(string method) { go.SendMessage(method); }
-        public void SendMessage(string method, object value) { go.SendMessage(method, value); }
         public void SendMessage(string method, SendMessageOptions options) { go.SendMessage(method, options); }
-        public void SendMessage(string method, object value, SendMessageOptions options) { go.SendMessage(method, value, options); }
-        public void SendMessageUpwards(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(method, value, options); }
-        public void BroadcastMessage(string method) { go.BroadcastMessage(method); }
-        public void BroadcastMessage(string method, object value) { go.BroadcastMessage(method, value); }
-        public void BroadcastMessage(string method, object value, SendMessageOptions options) { go.BroadcastMessage(method, value, options); }
+        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(method, value, options); }
+        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(method, value, options); }
     }
 
     public class Behaviour : Component
     {
         internal bool enabledFlag = true;
+        /// <summary>A script's OnEnable/OnDisable follow this together with its object's active state.</summary>
         public bool enabled
         {
             get { return enabledFlag; }
@@ -220,6 +180,5 @@ namespace UnityEngine
                 if (this is MonoBehaviour && !destroyed) Engine.UpdateState((MonoBehaviour)this);
             }
         }
-        public bool isActiveAndEnabled { get { return enabledFlag && go != null && go.activeInHierarchy; } }
     }
 }

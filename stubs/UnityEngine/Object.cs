@@ -8,15 +8,12 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
-
     public class Object
     {
         static int nextId;
         readonly int instanceId = ++nextId;
         internal bool destroyed;
         string objectName = "";
-        public HideFlags hideFlags;
 
         public virtual string name { get { return objectName; } set { objectName = value; } }
         public int GetInstanceID() { return instanceId; }
@@ -34,21 +31,14 @@ namespace UnityEngine
         public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
 
         // ---- Instantiate ----
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, false, null); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return Instantiate(original, parent, false); }
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        { return (T)Cloner.Instantiate(original, parent, worldPositionStays, null); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        { return (T)Cloner.Instantiate(original, null, false, t => { t.position = position; t.rotation = rotation; }); }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        { return (T)Cloner.Instantiate(original, parent, false, t => { t.position = position; t.rotation = rotation; }); }
-        public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null, false, null); }
+        /// <summary>A deep copy: of a GameObject's hierarchy (or a component's, returning its copy), live in the scene.</summary>
+        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original); }
 
         // ---- Destroy ----
         public static void Destroy(Object obj) { Destroy(obj, 0f); }
         public static void Destroy(Object obj, float t) { if (obj != null) Engine.ScheduleDestroy(obj, t); }
+        /// <summary>Destroys at once instead of at the end of the frame.</summary>
         public static void DestroyImmediate(Object obj) { if (obj != null) Engine.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
         public static void DontDestroyOnLoad(Object target) { }
 
         // ---- Find (active scene objects only) ----
@@ -65,7 +55,7 @@ namespace UnityEngine
         static readonly HashSet<Type> baseTypes = new HashSet<Type>
             { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform), typeof(RectTransform), typeof(ScriptableObject) };
 
-        public static Object Instantiate(Object original, Transform parent, bool worldStays, Action<Transform> place)
+        public static Object Instantiate(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -81,11 +71,8 @@ namespace UnityEngine
             var root = CloneTree(sourceRoot, map);
             root.name = sourceRoot.name + "(Clone)";
             Transform st = sourceRoot.transform;
-            if (st.parent != null && (parent == null || worldStays))
-            { root.transform.localPosition = st.position; root.transform.localRotation = st.rotation; root.transform.localScale = st.lossyScale; }
-            if (parent != null) root.transform.SetParent(parent, worldStays);
-            place?.Invoke(root.transform);
-            Engine.SetAsset(root, parent != null && parent.gameObject.isAsset);
+            if (st.parent != null) { root.transform.localPosition = st.position; root.transform.localRotation = st.rotation; root.transform.localScale = st.lossyScale; }
+            Engine.SetAsset(root, false);
             return (Object)map[original];
         }
 
@@ -112,6 +99,7 @@ namespace UnityEngine
             {
                 Component nc = c is Transform ? go.transform : go.Attach((Component)Create(c.GetType()));
                 map[c] = nc;
+                if (nc is MonoBehaviour) Engine.Track((MonoBehaviour)nc);
                 pairs.Add(new KeyValuePair<Component, Component>(c, nc));
             }
             if (parent != null) go.transform.SetParentRaw(parent.transform);
@@ -123,7 +111,8 @@ namespace UnityEngine
         {
             d.localPosition = s.localPosition; d.localRotation = s.localRotation; d.localScale = s.localScale;
             var rs = s as RectTransform;
-            if (rs != null && d is RectTransform) ((RectTransform)d).CopyFrom(rs);
+            var rd = d as RectTransform;
+            if (rs != null && rd != null) { rd.sizeDelta = rs.sizeDelta; rd.offsetMin = rs.offsetMin; rd.offsetMax = rs.offsetMax; }
         }
 
         static object Create(Type t)

@@ -5,34 +5,29 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
-
     public class Rigidbody2D : Component
     {
-        public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
-        public bool simulated = true;
-        public float gravityScale = 1, mass = 1;
-        public bool isKinematic { get { return bodyType == RigidbodyType2D.Kinematic; } set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; } }
+        /// <summary>Moved by scripts only; its colliders still report triggers.</summary>
+        public bool isKinematic;
     }
 
     public abstract class Collider2D : Behaviour
     {
+        protected Collider2D() { Physics2D.colliders.Add(this); }
         public bool isTrigger;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody
+        internal Rigidbody2D attachedRigidbody
         {
             get
             {
                 for (Transform t = transform; t != null; t = t.parent)
                 {
                     var rb = t.gameObject.GetComponent<Rigidbody2D>();
-                    if (rb != null) return rb.simulated ? rb : null;
+                    if (rb != null) return rb;
                 }
                 return null;
             }
         }
-        public Bounds bounds { get { var s = Physics2D.ShapeOf(this); return new Bounds(s.center, new Vector3(s.ext.x * 2, s.ext.y * 2, 0)); } }
-        public bool OverlapPoint(Vector2 p) { return Physics2D.Overlaps(Physics2D.ShapeOf(this), Physics2D.Circle(p, 0)); }
     }
 
     public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
@@ -40,12 +35,11 @@ namespace UnityEngine
 
     public struct LayerMask
     {
+        /// <summary>The engine's built-in layers and the project's own ones (the code names FoodEating and AI).</summary>
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "FoodEating", "AI" };
         public int value;
         public static implicit operator int(LayerMask m) { return m.value; }
-        public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
         public static int NameToLayer(string name) { return Array.IndexOf(names, name); }
-        public static string LayerToName(int layer) { return layer >= 0 && layer < names.Length ? names[layer] ?? "" : ""; }
         public static int GetMask(params string[] layerNames)
         {
             int m = 0;
@@ -56,9 +50,6 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public const int AllLayers = -1;
-        public static bool queriesHitTriggers = true;
-        public static Vector2 gravity = new Vector2(0, -9.81f);
 
         internal struct Shape
         {
@@ -67,8 +58,6 @@ namespace UnityEngine
             public Vector2 center, ax, ay, half, ext;
             public float r;
         }
-
-        internal static Shape Circle(Vector2 c, float r) { return new Shape { circle = true, center = c, r = r, ext = new Vector2(r, r) }; }
 
         internal static Shape ShapeOf(Collider2D c)
         {
@@ -98,8 +87,9 @@ namespace UnityEngine
             if (a.circle) return CircleBox(a, b);
             if (b.circle) return CircleBox(b, a);
             Vector2 d = b.center - a.center;
-            foreach (var axis in new[] { a.ax, a.ay, b.ax, b.ay })
+            for (int k = 0; k < 4; k++)
             {
+                Vector2 axis = k == 0 ? a.ax : k == 1 ? a.ay : k == 2 ? b.ax : b.ay;
                 float ra = a.half.x * Math.Abs(Vector2.Dot(a.ax, axis)) + a.half.y * Math.Abs(Vector2.Dot(a.ay, axis));
                 float rb = b.half.x * Math.Abs(Vector2.Dot(b.ax, axis)) + b.half.y * Math.Abs(Vector2.Dot(b.ay, axis));
                 if (Math.Abs(Vector2.Dot(d, axis)) > ra + rb) return false;
@@ -115,37 +105,41 @@ namespace UnityEngine
             return (local - clamped).sqrMagnitude <= c.r * c.r;
         }
 
+        internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+
         static List<Shape> ActiveShapes()
         {
+            colliders.RemoveAll(c => c.destroyed);
             var list = new List<Shape>();
-            foreach (Collider2D c in Engine.FindObjects(typeof(Collider2D)))
-                if (c.enabled) list.Add(ShapeOf(c));
+            foreach (var c in colliders)
+                if (c.enabled && c.gameObject.IsLive) list.Add(ShapeOf(c));
             return list;
         }
 
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) { return OverlapCircleAll(point, radius, AllLayers); }
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
+        /// <summary>The enabled colliders of active objects that touch the circle (triggers included).</summary>
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1)
         {
-            Shape probe = Circle(point, radius);
-            return ActiveShapes().Where(s => (layerMask & (1 << s.col.gameObject.layer)) != 0 && (queriesHitTriggers || !s.col.isTrigger) && Overlaps(probe, s))
-                .Select(s => s.col).ToArray();
-        }
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = AllLayers)
-        {
-            return OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
+            Shape probe = new Shape { circle = true, center = point, r = radius };
+            return ActiveShapes().Where(s => (layerMask & (1 << s.col.gameObject.layer)) != 0 && Overlaps(probe, s)).Select(s => s.col).ToArray();
         }
 
         // ---- trigger pass, once per physics step ----
-        static Dictionary<long, KeyValuePair<Collider2D, Collider2D>> contacts = new Dictionary<long, KeyValuePair<Collider2D, Collider2D>>();
+        sealed class Contact { public Collider2D a, b; public Rigidbody2D ra, rb; }
+        static Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();
 
-        internal static void ResetContacts() { contacts.Clear(); }
+        internal static void Reset() { contacts.Clear(); colliders.Clear(); }
 
-        internal static void Simulate(float dt)
+        public static System.Diagnostics.Stopwatch[] sw = Enumerable.Range(0, 5).Select(i => new System.Diagnostics.Stopwatch()).ToArray();
+        internal static void Simulate()
         {
+            sw[0].Start();
             var shapes = ActiveShapes();
+            sw[0].Stop(); sw[1].Start();
             var bodies = shapes.Select(s => s.col.attachedRigidbody).ToArray();
-            var order = Enumerable.Range(0, shapes.Count).OrderBy(i => shapes[i].center.x - shapes[i].ext.x).ToArray();
-            var now = new Dictionary<long, KeyValuePair<Collider2D, Collider2D>>();
+            sw[1].Stop(); sw[2].Start();
+            var order = Enumerable.Range(0, shapes.Count).ToArray();
+            Array.Sort(shapes.Select(s => s.center.x - s.ext.x).ToArray(), order);
+            var now = new Dictionary<long, Contact>();
             for (int oi = 0; oi < order.Length; oi++)
             {
                 int i = order[oi];
@@ -163,30 +157,31 @@ namespace UnityEngine
                     if (!Overlaps(a, b)) continue;
                     int ia = a.col.GetInstanceID(), ib = b.col.GetInstanceID();
                     long key = ia < ib ? ((long)ia << 32) | (uint)ib : ((long)ib << 32) | (uint)ia;
-                    now[key] = ia < ib ? new KeyValuePair<Collider2D, Collider2D>(a.col, b.col) : new KeyValuePair<Collider2D, Collider2D>(b.col, a.col);
+                    now[key] = ia < ib ? new Contact { a = a.col, ra = ra, b = b.col, rb = rb } : new Contact { a = b.col, ra = rb, b = a.col, rb = ra };
                 }
             }
+            sw[2].Stop(); sw[3].Start();
             var previous = contacts;
             contacts = now;
             foreach (var kv in now)
-                Send(kv.Value.Key, kv.Value.Value, previous.ContainsKey(kv.Key) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
+                Send(kv.Value, previous.ContainsKey(kv.Key) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             foreach (var kv in previous)
-                if (!now.ContainsKey(kv.Key) && !kv.Value.Key.destroyed && !kv.Value.Value.destroyed)
-                    Send(kv.Value.Key, kv.Value.Value, "OnTriggerExit2D");
+                if (!now.ContainsKey(kv.Key)) Send(kv.Value, "OnTriggerExit2D");
+            sw[3].Stop();
         }
 
-        static void Send(Collider2D a, Collider2D b, string message)
+        /// <summary>To the scripts of both colliders' objects (and of their bodies' objects when those are parents).</summary>
+        static void Send(Contact c, string message)
         {
-            SendTo(a, b, message);
-            SendTo(b, a, message);
+            SendTo(c.a, c.ra, c.b, message);
+            SendTo(c.b, c.rb, c.a, message);
         }
 
-        static void SendTo(Collider2D self, Collider2D other, string message)
+        static void SendTo(Collider2D self, Rigidbody2D body, Collider2D other, string message)
         {
             if (self.destroyed || other.destroyed) return;
             Engine.Message(self.gameObject, message, other);
-            var rb = self.attachedRigidbody;
-            if (rb != null && rb.gameObject != self.gameObject) Engine.Message(rb.gameObject, message, other);
+            if (body != null && !body.destroyed && body.gameObject != self.gameObject) Engine.Message(body.gameObject, message, other);
         }
     }
 }

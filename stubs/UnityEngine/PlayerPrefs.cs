@@ -20,16 +20,10 @@ namespace UnityEngine
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-        public static float GetFloat(string key) { return GetFloat(key, 0); }
-        public static float GetFloat(string key, float defaultValue) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; Save(); }
-        public static void SetFloat(string key, float value) { values[key] = value; Save(); }
         public static void SetString(string key, string value) { values[key] = value ?? ""; Save(); }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); Save(); }
-        public static void DeleteAll() { values.Clear(); Save(); }
 
         public static void Save()
         {
@@ -45,7 +39,6 @@ namespace UnityEngine
                     {
                         w.WriteStartObject(kv.Key);
                         if (kv.Value is int) w.WriteNumber("int", (int)kv.Value);
-                        else if (kv.Value is float) w.WriteNumber("float", (float)kv.Value);
                         else w.WriteString("string", (string)kv.Value);
                         w.WriteEndObject();
                     }
@@ -66,7 +59,6 @@ namespace UnityEngine
                     foreach (var v in p.Value.EnumerateObject())
                     {
                         if (v.Name == "int") values[p.Name] = v.Value.GetInt32();
-                        else if (v.Name == "float") values[p.Name] = v.Value.GetSingle();
                         else values[p.Name] = v.Value.GetString();
                     }
         }
