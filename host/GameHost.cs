@@ -143,6 +143,7 @@ public static partial class GameHost
 
         var flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
         var methods = c.GetType().GetMethods(flags).Where(m => m.Name == name).ToList();
+        if (methods.Count == 0) methods = c.GetType().GetMethods(flags).Where(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
         if (methods.Count == 0) throw new MissingMethodException(c.GetType().Name + " has no method " + name);
         int given = arg == null ? 0 : 1;
         MethodInfo method = methods.OrderBy(m => Math.Abs(m.GetParameters().Length - given)).First();
@@ -168,7 +169,7 @@ public static partial class GameHost
         Component c = FindComponent(p[0].Substring(0, dot));
         string name = p[0].Substring(dot + 1), value = p.Length > 1 ? p[1] : "";
 
-        var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
+        var flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy | BindingFlags.IgnoreCase;
         FieldInfo f = c.GetType().GetField(name, flags);
         PropertyInfo prop = f == null ? c.GetType().GetProperty(name, flags) : null;
         if (f == null && prop == null) throw new MissingFieldException(c.GetType().Name + " has no field " + name);

@@ -1,11 +1,8 @@
 // The start (host): the settings from src/Resources, the prefabs and the one scene, wired the way the engine's editor would have saved them (blank placeholder art).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using CnControls;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -184,7 +184,7 @@ public static partial class GameHost
             "WeaponScrollRect<WeaponScrollView GarmentScrollRect<GarmentScrollView TattooScrollRect<TattooScrollView ColorScrollRect<ColorScrollView");
         AddItems(ui.WeaponScrollRect, ItemObjectType.WEAPON, "Weapon", Weapons, 500);
         AddItems(ui.GarmentScrollRect, ItemObjectType.GARMENT, "Garment", Garments, 400);
-        AddItems(ui.TattooScrollRect, (ItemObjectType)2, "Tattoo", Tattoos, 300);
+        AddItems(ui.TattooScrollRect, ItemObjectType.TATTO, "Tattoo", Tattoos, 300);
         AddItems(ui.ColorScrollRect, ItemObjectType.COLOUR, "Colour", Colours, 200);
 
         var equipmentUi = Add<EquipmentUi>(skins, null, "buyPriceText<buyButtonGO");
@@ -334,7 +334,7 @@ public static partial class GameHost
     static IEnumerable<FieldInfo> SceneFields(Type type)
     {
         return type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsNotSerialized
+            .Where(f => (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
                 && !f.IsDefined(typeof(HideInInspector), true));
     }
 
@@ -393,7 +393,7 @@ public static partial class GameHost
             if (IsScript(t) && t.Assembly == typeof(Rider).Assembly) Fill(component);
             return component;
         }
-        if (entry && t.IsClass && (t.Attributes & TypeAttributes.Serializable) != 0 && t.Assembly == typeof(Rider).Assembly)
+        if (entry && t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.Assembly == typeof(Rider).Assembly)
         {
             object item = Activator.CreateInstance(t);
             FillObject(item, Child(parent, name), new string[0]);

@@ -40,7 +40,7 @@ namespace UnityEngine
         enum Phase { Update, EndOfFrame }
 
         // ---------------- runner API ----------------
-        /// <summary>Destroys every object and clears timers, coroutines, resources and time (PlayerPrefs stay).</summary>
+        /// <summary>Destroys every object and clears timers, coroutines, resources, time and the quit request (PlayerPrefs stay).</summary>
         public static void Reset()
         {
             foreach (var go in objects)
@@ -55,6 +55,7 @@ namespace UnityEngine
             Physics2D.Reset();
             Camera.all.Clear();
             GUI.lastLabel = null;
+            Application.quitRequested = false;
         }
 
         /// <summary>One frame: Start, Update, coroutines and Invoke, FixedUpdate and triggers, LateUpdate, OnGUI, end of frame, destroys.
@@ -166,9 +167,20 @@ namespace UnityEngine
 
         static object Call(MonoBehaviour mb, string method)
         {
-            var h = FindMethod(mb.GetType(), method, 0);
+            var h = Known(mb.GetType(), method, 0);
             return h == null ? null : Invoke(mb, h, null);
         }
+
+        /// <summary>FindMethod for the engine's own message names (literals, so looked up by reference).</summary>
+        static Handler Known(Type type, string literal, int argCount)
+        {
+            Dictionary<Type, Handler> byType;
+            if (!known.TryGetValue(literal, out byType)) known[literal] = byType = new Dictionary<Type, Handler>();
+            Handler h;
+            if (!byType.TryGetValue(type, out h)) byType[type] = h = FindMethod(type, literal, argCount);
+            return h;
+        }
+        static readonly Dictionary<object, Dictionary<Type, Handler>> known = new Dictionary<object, Dictionary<Type, Handler>>(ReferenceEqualityComparer.Instance);
 
         static object Invoke(MonoBehaviour mb, Handler h, object arg)
         {
@@ -212,7 +224,7 @@ namespace UnityEngine
             return handlers[(type, name, argCount)] = h;
         }
 
-        /// <summary>Calls method(arg) on every script of go (disabled ones too, like the engine's physics messages).</summary>
+        /// <summary>Calls method(arg) on every script of go (disabled ones too, like the engine's physics messages); method is a literal.</summary>
         internal static void Message(GameObject go, string method, object arg)
         {
             if (go == null || go.destroyed) return;
@@ -221,7 +233,7 @@ namespace UnityEngine
             {
                 var mb = list[i] as MonoBehaviour;
                 if (mb == null || mb.destroyed) continue;
-                var h = FindMethod(mb.GetType(), method, 1);
+                var h = Known(mb.GetType(), method, 1);
                 if (h != null) Invoke(mb, h, arg);
             }
         }
@@ -232,7 +244,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (!owner.go.IsLive)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
                 return null;
             }
             var co = new Coroutine { owner = owner, Root = routine };

@@ -19,10 +19,12 @@ namespace UnityEngine
         public int GetInstanceID() { return instanceId; }
 
         static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+        /// <summary>A destroyed object equals null; two objects are equal only when they are the same.</summary>
         public static bool operator ==(Object a, Object b)
         {
-            bool an = IsNull(a), bn = IsNull(b);
-            return an || bn ? an && bn : ReferenceEquals(a, b);
+            if (ReferenceEquals(a, b)) return true;
+            if (ReferenceEquals(a, null)) return b.destroyed;
+            return ReferenceEquals(b, null) && a.destroyed;
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public static implicit operator bool(Object o) { return !IsNull(o); }

@@ -7,6 +7,7 @@ namespace UnityEngine
 {
     public class Rigidbody2D : Component
     {
+        public Rigidbody2D() { Physics2D.bodies.Add(this); }
         /// <summary>Moved by scripts only; its colliders still report triggers.</summary>
         public bool isKinematic;
     }
@@ -16,18 +17,6 @@ namespace UnityEngine
         protected Collider2D() { Physics2D.colliders.Add(this); }
         public bool isTrigger;
         public Vector2 offset;
-        internal Rigidbody2D attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    var rb = t.gameObject.GetComponent<Rigidbody2D>();
-                    if (rb != null) return rb;
-                }
-                return null;
-            }
-        }
     }
 
     public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
@@ -81,7 +70,7 @@ namespace UnityEngine
             return sh;
         }
 
-        internal static bool Overlaps(Shape a, Shape b)
+        internal static bool Overlaps(in Shape a, in Shape b)
         {
             if (a.circle && b.circle) return (a.center - b.center).sqrMagnitude <= (a.r + b.r) * (a.r + b.r);
             if (a.circle) return CircleBox(a, b);
@@ -97,7 +86,7 @@ namespace UnityEngine
             return true;
         }
 
-        static bool CircleBox(Shape c, Shape box)
+        static bool CircleBox(in Shape c, in Shape box)
         {
             Vector2 d = c.center - box.center;
             Vector2 local = new Vector2(Vector2.Dot(d, box.ax), Vector2.Dot(d, box.ay));
@@ -106,68 +95,97 @@ namespace UnityEngine
         }
 
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+        internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+        static Shape[] shapes = new Shape[256];
+        static Rigidbody2D[] shapeBodies = new Rigidbody2D[256];
+        static float[] minX = new float[256];
+        static int[] order = new int[256];
+        static int count;
 
-        static List<Shape> ActiveShapes()
+        /// <summary>Fills shapes with the enabled colliders of active scene objects.</summary>
+        static void Collect()
         {
             colliders.RemoveAll(c => c.destroyed);
-            var list = new List<Shape>();
+            count = 0;
             foreach (var c in colliders)
-                if (c.enabled && c.gameObject.IsLive) list.Add(ShapeOf(c));
-            return list;
+            {
+                if (!c.enabled || !c.gameObject.IsLive) continue;
+                if (count == shapes.Length) Array.Resize(ref shapes, count * 2);
+                shapes[count++] = ShapeOf(c);
+            }
         }
 
         /// <summary>The enabled colliders of active objects that touch the circle (triggers included).</summary>
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = -1)
         {
             Shape probe = new Shape { circle = true, center = point, r = radius };
-            return ActiveShapes().Where(s => (layerMask & (1 << s.col.gameObject.layer)) != 0 && Overlaps(probe, s)).Select(s => s.col).ToArray();
+            Collect();
+            var found = new List<Collider2D>();
+            for (int i = 0; i < count; i++)
+                if ((layerMask & (1 << shapes[i].col.gameObject.layer)) != 0 && Overlaps(probe, shapes[i])) found.Add(shapes[i].col);
+            return found.ToArray();
         }
 
         // ---- trigger pass, once per physics step ----
         sealed class Contact { public Collider2D a, b; public Rigidbody2D ra, rb; }
-        static Dictionary<long, Contact> contacts = new Dictionary<long, Contact>();
+        static Dictionary<long, Contact> contacts = new Dictionary<long, Contact>(), next = new Dictionary<long, Contact>();
 
-        internal static void Reset() { contacts.Clear(); colliders.Clear(); }
+        internal static void Reset() { contacts.Clear(); colliders.Clear(); bodies.Clear(); }
 
-        public static System.Diagnostics.Stopwatch[] sw = Enumerable.Range(0, 5).Select(i => new System.Diagnostics.Stopwatch()).ToArray();
+        /// <summary>Finds the overlapping pairs where a side has a Rigidbody2D and one is a trigger, then sends Enter/Stay/Exit.</summary>
         internal static void Simulate()
         {
-            sw[0].Start();
-            var shapes = ActiveShapes();
-            sw[0].Stop(); sw[1].Start();
-            var bodies = shapes.Select(s => s.col.attachedRigidbody).ToArray();
-            sw[1].Stop(); sw[2].Start();
-            var order = Enumerable.Range(0, shapes.Count).ToArray();
-            Array.Sort(shapes.Select(s => s.center.x - s.ext.x).ToArray(), order);
-            var now = new Dictionary<long, Contact>();
-            for (int oi = 0; oi < order.Length; oi++)
+            Collect();
+            bodies.RemoveAll(b => b.destroyed);
+            var bodyObjects = new Dictionary<GameObject, Rigidbody2D>(ReferenceEqualityComparer.Instance);
+            foreach (var b in bodies) bodyObjects[b.gameObject] = b;
+            if (shapeBodies.Length < count) { shapeBodies = new Rigidbody2D[shapes.Length]; minX = new float[shapes.Length]; order = new int[shapes.Length]; }
+            float maxFreeWidth = 0;
+            for (int i = 0; i < count; i++)
             {
-                int i = order[oi];
-                Shape a = shapes[i];
-                float maxX = a.center.x + a.ext.x;
-                for (int oj = oi + 1; oj < order.Length; oj++)
+                Rigidbody2D rb = null;
+                for (Transform t = shapes[i].col.transform; (object)t != null && rb == null; t = t.parent) bodyObjects.TryGetValue(t.gameObject, out rb);
+                shapeBodies[i] = rb;
+                minX[i] = shapes[i].center.x - shapes[i].ext.x;
+                order[i] = i;
+                if ((object)rb == null) maxFreeWidth = Math.Max(maxFreeWidth, 2 * shapes[i].ext.x);
+            }
+            Array.Sort(minX, order, 0, count);
+            // From each shape with a body: the shapes starting inside its x range, and those without a body that start
+            // before it and reach into it (a pair of bodies is found from the one that starts first).
+            for (int i = 0; i < count; i++)
+            {
+                Rigidbody2D ra = shapeBodies[i];
+                if ((object)ra == null) continue;
+                ref Shape a = ref shapes[i];
+                float start = a.center.x - a.ext.x, lo = start - maxFreeWidth, hi = a.center.x + a.ext.x;
+                int k = Array.BinarySearch(minX, 0, count, lo);
+                if (k < 0) k = ~k;
+                while (k > 0 && minX[k - 1] >= lo) k--;
+                for (; k < count && minX[k] <= hi; k++)
                 {
-                    int j = order[oj];
-                    Shape b = shapes[j];
-                    if (b.center.x - b.ext.x > maxX) break;
-                    if (Math.Abs(a.center.y - b.center.y) > a.ext.y + b.ext.y) continue;
-                    if (!a.col.isTrigger && !b.col.isTrigger) continue;
-                    Rigidbody2D ra = bodies[i], rb = bodies[j];
-                    if ((ra == null && rb == null) || (ra != null && ra == rb)) continue;
-                    if (!Overlaps(a, b)) continue;
+                    int j = order[k];
+                    Rigidbody2D rb = shapeBodies[j];
+                    if (j == i || ReferenceEquals(ra, rb) || ((object)rb != null && minX[k] < start)) continue;
+                    ref Shape b = ref shapes[j];
+                    if (b.center.x + b.ext.x < start || Math.Abs(a.center.y - b.center.y) > a.ext.y + b.ext.y) continue;
+                    if ((!a.col.isTrigger && !b.col.isTrigger) || !Overlaps(a, b)) continue;
                     int ia = a.col.GetInstanceID(), ib = b.col.GetInstanceID();
                     long key = ia < ib ? ((long)ia << 32) | (uint)ib : ((long)ib << 32) | (uint)ia;
-                    now[key] = ia < ib ? new Contact { a = a.col, ra = ra, b = b.col, rb = rb } : new Contact { a = b.col, ra = rb, b = a.col, rb = ra };
+                    Contact c;
+                    if (!contacts.TryGetValue(key, out c))
+                        c = ia < ib ? new Contact { a = a.col, ra = ra, b = b.col, rb = rb } : new Contact { a = b.col, ra = rb, b = a.col, rb = ra };
+                    next[key] = c;
                 }
             }
-            sw[2].Stop(); sw[3].Start();
             var previous = contacts;
-            contacts = now;
-            foreach (var kv in now)
+            contacts = next;
+            next = previous;
+            foreach (var kv in contacts)
                 Send(kv.Value, previous.ContainsKey(kv.Key) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             foreach (var kv in previous)
-                if (!now.ContainsKey(kv.Key)) Send(kv.Value, "OnTriggerExit2D");
-            sw[3].Stop();
+                if (!contacts.ContainsKey(kv.Key)) Send(kv.Value, "OnTriggerExit2D");
+            previous.Clear();
         }
 
         /// <summary>To the scripts of both colliders' objects (and of their bodies' objects when those are parents).</summary>
