@@ -277,10 +277,9 @@ public class MissionController : MonoBehaviour
             missionStateData.missionProfileCounterSession = new MissionProfile();
         }
 
-        // Saved before the checks below re-read the counters.
+        // Saved before the checks below, which see the merged totals only.
         MissionStateDataLoadSaver.SetListCurrentMissionStateData(listCurrentMissionStateData);
 
-        UpdateCurrentMissions();
         CheckFinishStateCurrentMissions();
         ShowMissionCompletedPanel();
     }

@@ -67,16 +67,12 @@ namespace UnityEngine
             Time.deltaTime = FixedDeltaTime * Time.timeScale;
             Time.timeD += Time.deltaTime;
 
-            foreach (var mb in behaviours.ToArray())
-                if (!mb.destroyed && mb.onEnabledCalled && !mb.started)
-                {
-                    mb.started = true;
-                    var r = Call(mb, "Start") as IEnumerator;
-                    if (r != null) StartCoroutine(mb, r);
-                }
+            StartPending();
             CallAll("Update");
             RunCoroutines(Phase.Update);
             RunInvokes();
+            // Scripts enabled during Update start before their first physics step, as in the engine.
+            StartPending();
 
             Time.fixedAccum += Time.deltaTime;
             float dt = Time.deltaTime;
@@ -92,6 +88,17 @@ namespace UnityEngine
             CallAll("OnGUI");
             RunCoroutines(Phase.EndOfFrame);
             ProcessDestroys();
+        }
+
+        static void StartPending()
+        {
+            foreach (var mb in behaviours.ToArray())
+                if (!mb.destroyed && mb.onEnabledCalled && !mb.started)
+                {
+                    mb.started = true;
+                    var r = Call(mb, "Start") as IEnumerator;
+                    if (r != null) StartCoroutine(mb, r);
+                }
         }
 
         /// <summary>Steps until that much game time (at time scale 1) has passed.</summary>
