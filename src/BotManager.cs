@@ -102,7 +102,7 @@ public class BotManager : MonoBehaviour
         }
     }
 
-    private Rider SpawnBot(Vector2 pos, int teamId)
+    private void SpawnBot(Vector2 pos, int teamId)
     {
         RiderDataEntity riderDataEntity = new RiderDataEntity(pos.x, pos.y);
         riderDataEntity.name = DateBaseNamesManager.Instance.GetRandomNameForTop5();
@@ -125,7 +125,6 @@ public class BotManager : MonoBehaviour
         listBotRiderDataEntity.Add(riderDataEntity);
         if (teamId == 1) listBaseRiderTeam_1.Add(rider);
         if (teamId == 2) listBaseRiderTeam_2.Add(rider);
-        return rider;
     }
 
     public void SetTeamColour(ref Equipment.SetProfile setProfile, int teamId)

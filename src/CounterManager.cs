@@ -109,7 +109,7 @@ public class CounterManager : MonoBehaviour
         timeWithoutSprint += dt;
         timeWithoutKillsAndWithoutSprint += dt;
 
-        Rider player = PlayerManager.Instance != null ? PlayerManager.Instance.singleRider : null;
+        Rider player = PlayerManager.Instance.singleRider;
         if (player != null && player.jump)
         {
             timeWithoutSprint = 0;

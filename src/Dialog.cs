@@ -2,28 +2,19 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the game's dialogs. DialogController puts a copy of the dialog on top of the screen;
-/// Close takes it away again, once.
+/// Close takes it away again.
 /// </summary>
 public class Dialog : MonoBehaviour
 {
-    [HideInInspector]
-    public bool isShowing;
-
     protected virtual void Start()
     {
-        isShowing = true;
     }
 
     /// <summary>
-    /// Also called through Invoke("Close", delay). A second call does nothing.
+    /// Also called through Invoke("Close", delay).
     /// </summary>
-    public virtual void Close()
+    public void Close()
     {
-        if (!isShowing)
-        {
-            return;
-        }
-        isShowing = false;
         Destroy(gameObject);
     }
 }

@@ -43,22 +43,12 @@ public class DialogController : MonoBehaviour
     }
     #endregion
 
-    public Dialog ShowDialog(DialogType type, DialogShow option)
+    public void ShowDialog(DialogType type, DialogShow option)
     {
-        // STACK, the only option: the dialogs already open stay under the new one.
-        GameObject dialogGO = Instantiate(GetPrefab(type));
+        // DailyReward and STACK are the only type and option: the dialogs already open stay under
+        // the new one.
+        GameObject dialogGO = Instantiate(dailyRewardDialogPrefab);
         dialogGO.transform.SetParent(transform);
         dialogGO.SetActive(true);
-        return dialogGO.GetComponent<Dialog>();
-    }
-
-    GameObject GetPrefab(DialogType type)
-    {
-        switch (type)
-        {
-            case DialogType.DailyReward:
-            default:
-                return dailyRewardDialogPrefab;
-        }
     }
 }

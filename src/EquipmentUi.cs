@@ -92,7 +92,6 @@ public class EquipmentUi : MonoBehaviour
 
         CurrencyController.SetBalance(balance - selectedItem.price);
         GetBoughtIndexes(selectedItem.type).Add(selectedItem.index);
-        selectedItem.state = true;
         SetCaseByType(selectedItem);
         SaveItemsStates();
     }

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -19,8 +18,6 @@ public class FoodManager : MonoBehaviour
     /// How long an eaten piece flies to the head.
     /// </summary>
     public float flyTime = 0.1f;
-
-    public Dictionary<ulong, Food> dictionaryFood = new Dictionary<ulong, Food>();
     #endregion
 
     #region Singleton
@@ -79,7 +76,6 @@ public class FoodManager : MonoBehaviour
     {
         GameObject foodGo = Factory.foodDeveloper.Create(foodDataEntity);
         foodGo.transform.parent = transform;
-        dictionaryFood.Add(foodDataEntity.id, foodGo.GetComponent<Food>());
     }
 
     /// <summary>
@@ -87,7 +83,6 @@ public class FoodManager : MonoBehaviour
     /// </summary>
     public void Remove(Transform headTransform, Food food)
     {
-        dictionaryFood.Remove(food.foodDataEntity.id);
         if (food.foodDataEntity.riderId == 0)
         {
             GenerateAndSpawn(1);
@@ -138,7 +133,6 @@ public class FoodManager : MonoBehaviour
         {
             Destroy(transform.GetChild(i).gameObject);
         }
-        dictionaryFood.Clear();
     }
     #endregion
 }

@@ -26,11 +26,7 @@ public class TimeProvider : MonoBehaviour
 
     private void Start()
     {
-        // DailyRewardController removes itself after its check, so it may be gone already.
-        if (DailyRewardController.Instance != null)
-        {
-            DailyRewardController.Instance.DayCheck();
-        }
+        DailyRewardController.Instance.DayCheck();
         MissionController.Instance.InitVars();
     }
 }
