@@ -6,15 +6,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType
-    {
-        easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic,
-        easeInQuart, easeOutQuart, easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint,
-        easeInSine, easeOutSine, easeInOutSine, easeInExpo, easeOutExpo, easeInOutExpo,
-        easeInCirc, easeOutCirc, easeInOutCirc, linear, spring,
-        easeInBounce, easeOutBounce, easeInOutBounce, easeInBack, easeOutBack, easeInOutBack,
-        easeInElastic, easeOutElastic, easeInOutElastic, punch
-    }
+    public enum EaseType { easeOutExpo, linear, easeInBounce, easeOutBounce }
 
     enum Kind { Move, Scale, Rotate }
 
@@ -215,18 +207,12 @@ public class iTween : MonoBehaviour
         return d;
     }
 
-    /// <summary>Plain curves by family: in (slow start), out (slow end), in-out, bounce; the rest linear.</summary>
+    /// <summary>Plain curves: linear, bounce in and out, and a slow end for the default ease out.</summary>
     static float Ease(EaseType type, float t)
     {
-        string name = type.ToString();
-        if (name.EndsWith("Bounce"))
-        {
-            if (name.StartsWith("easeInOut")) return t < 0.5f ? 0.5f * (1f - Bounce(1f - 2f * t)) : 0.5f + 0.5f * Bounce(2f * t - 1f);
-            return name.StartsWith("easeIn") ? 1f - Bounce(1f - t) : Bounce(t);
-        }
-        if (type == EaseType.linear || type == EaseType.punch) return t;
-        if (name.StartsWith("easeInOut")) return t * t * (3f - 2f * t);
-        if (name.StartsWith("easeIn")) return t * t;
+        if (type == EaseType.linear) return t;
+        if (type == EaseType.easeInBounce) return 1f - Bounce(1f - t);
+        if (type == EaseType.easeOutBounce) return Bounce(t);
         return 1f - (1f - t) * (1f - t);
     }
 

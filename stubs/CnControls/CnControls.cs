@@ -16,9 +16,6 @@ namespace CnControls
         public float Value { get; set; }
 
         public VirtualAxis(string name) { Name = name; }
-        public VirtualAxis(string name, float value) { Name = name; Value = value; }
-
-        public void Update(float value) { Value = value; }
     }
 
     /// <summary>Registry of the virtual axes and the button states, read by name.</summary>

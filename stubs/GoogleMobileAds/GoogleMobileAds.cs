@@ -32,10 +32,7 @@ namespace GoogleMobileAds.Api
         public double Amount { get; set; }
     }
 
-    public class AdFailedToLoadEventArgs : EventArgs
-    {
-        public string Message { get; set; }
-    }
+    public class AdFailedToLoadEventArgs : EventArgs { }
 
     /// <summary>Full-screen ad: LoadAd raises OnAdLoaded; Show raises OnAdOpening then OnAdClosed.</summary>
     public class InterstitialAd

@@ -4,7 +4,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UnityEngine.EventSystems.UIBehaviour
     {
         public Color color = new Color(1f, 1f, 1f, 1f);
-        public bool raycastTarget = true;
     }
 
     public abstract class MaskableGraphic : Graphic { }
@@ -16,7 +15,6 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
-        public Sprite sprite;
         float _fillAmount = 1f;
         public float fillAmount
         {

@@ -9,11 +9,7 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-    }
+    public class Button : Selectable { }
 
     public class Toggle : Selectable
     {
@@ -49,7 +45,6 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UnityEngine.EventSystems.UIBehaviour
     {
-        public bool allowSwitchOff;
         internal readonly List<Toggle> toggles = new List<Toggle>();
 
         internal void TurnOthersOff(Toggle on)
@@ -80,19 +75,12 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
-
-        public float normalizedValue
-        {
-            get { return maxValue == minValue ? 0f : (_value - minValue) / (maxValue - minValue); }
-            set { this.value = minValue + value * (maxValue - minValue); }
-        }
     }
 
     public class Scrollbar : Selectable
     {
         public class ScrollEvent : UnityEvent<float> { }
         public ScrollEvent onValueChanged = new ScrollEvent();
-        public float size = 0.2f;
         float _value;
 
         public float value

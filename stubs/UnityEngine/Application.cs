@@ -7,14 +7,13 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Out.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Out.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Out.WriteLine("Error: " + message); }
         public static void LogException(Exception e) { Console.Error.WriteLine("Exception: " + e); }
         /// <summary>Scene-view drawing only: nothing here.</summary>
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11 }
 
     public static class Application
     {
@@ -52,7 +51,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string m_text;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { m_text = text ?? ""; }
         public string text { get { return m_text; } }
         public override string ToString() { return m_text; }
@@ -71,7 +69,6 @@ namespace UnityEngine
         }
         internal static void Clear() { assets.Clear(); }
         public static Object Load(string path) { Object o; return assets.TryGetValue(path, out o) && o != null ? o : null; }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
         /// <summary>Frees an asset's memory in the engine; the stand-in holds nothing to free.</summary>
         public static void UnloadAsset(Object assetToUnload) { }
     }

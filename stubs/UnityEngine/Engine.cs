@@ -36,7 +36,7 @@ namespace UnityEngine
         static readonly List<Object> pendingDestroys = new List<Object>();
         static readonly List<KeyValuePair<Object, double>> delayedDestroys = new List<KeyValuePair<Object, double>>();
 
-        class Invocation { public MonoBehaviour target; public string method; public double at; public float repeat; }
+        class Invocation { public MonoBehaviour target; public string method; public double at; }
         enum Phase { Update, EndOfFrame }
 
         // ---------------- runner API ----------------
@@ -308,13 +308,13 @@ namespace UnityEngine
         }
 
         // ---------------- Invoke ----------------
-        internal static void AddInvoke(MonoBehaviour mb, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour mb, string method, float delay)
         {
-            invokes.Add(new Invocation { target = mb, method = method, at = Time.timeD + Math.Max(0, delay), repeat = repeat });
+            invokes.Add(new Invocation { target = mb, method = method, at = Time.timeD + Math.Max(0, delay) });
         }
-        internal static void CancelInvokes(MonoBehaviour mb, string method)
+        internal static void CancelInvokes(MonoBehaviour mb)
         {
-            invokes.RemoveAll(i => i.target == (object)mb && (method == null || i.method == method));
+            invokes.RemoveAll(i => i.target == (object)mb);
         }
 
         static void RunInvokes()
@@ -323,7 +323,7 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(inv) || Time.timeD < inv.at - Eps) continue;
                 if (inv.target.destroyed) { invokes.Remove(inv); continue; }
-                if (inv.repeat > 0) inv.at += inv.repeat; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 if (!CallByName(inv.target, inv.method, null))
                     Debug.LogError("Trying to Invoke method: " + inv.target.GetType().Name + "." + inv.method + " couldn't be called.");
             }
@@ -388,7 +388,7 @@ namespace UnityEngine
             if (mb == null) return;
             dirty = true;
             StopCoroutines(mb, co => true);
-            CancelInvokes(mb, null);
+            CancelInvokes(mb);
         }
     }
 }

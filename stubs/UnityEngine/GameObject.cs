@@ -28,7 +28,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return m_transform; } }
-        public GameObject gameObject { get { return this; } }
         public string tag { get { return m_tag; } set { m_tag = value ?? "Untagged"; } }
         public bool CompareTag(string t) { return m_tag == t; }
         public bool activeSelf { get { return activeFlag; } }
@@ -82,7 +81,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { foreach (var c in components) if (c is T) return (T)(object)c; return default(T); }
-        public Component GetComponent(Type t) { foreach (var c in components) if (t.IsInstanceOfType(c)) return c; return null; }
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
         public Component[] GetComponents(Type t) { return components.Where(t.IsInstanceOfType).ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return InTree<T>(includeInactive).FirstOrDefault(); }
@@ -111,33 +109,8 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + method + " has no receiver!");
         }
-        /// <summary>SendMessage to this object and all its active children.</summary>
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            foreach (var mb in InTree<MonoBehaviour>(false).ToArray()) received |= Engine.CallByName(mb, method, value);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + method + " has no receiver!");
-        }
 
         // ---- finding (active scene objects only) ----
-        /// <summary>By name, or by a path "a/b" ("/a/b" from a root).</summary>
-        public static GameObject Find(string name)
-        {
-            if (string.IsNullOrEmpty(name)) return null;
-            if (name.IndexOf('/') < 0) return Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-            bool absolute = name.StartsWith("/");
-            string path = name.TrimStart('/');
-            int slash = path.IndexOf('/');
-            string first = slash < 0 ? path : path.Substring(0, slash);
-            foreach (var g in Engine.SceneObjects())
-            {
-                if (g.name != first || (absolute && g.transform.parent != null)) continue;
-                Transform t = slash < 0 ? g.transform : g.transform.Find(path.Substring(slash + 1));
-                if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-            }
-            return null;
-        }
         public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
@@ -151,19 +124,14 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go == null ? null : go.transform; } }
         public override string name { get { return go == null ? base.name : go.name; } set { if (go != null) go.name = value; else base.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool CompareTag(string t) { return go.CompareTag(t); }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type t) { return go.GetComponent(t); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
-        public void SendMessage(string method, SendMessageOptions options) { go.SendMessage(method, options); }
-        public void SendMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(method, value, options); }
-        public void BroadcastMessage(string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(method, value, options); }
     }
 
     public class Behaviour : Component

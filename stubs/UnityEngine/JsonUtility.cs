@@ -101,17 +101,6 @@ namespace UnityEngine
         }
 
         // ---------------- reading ----------------
-        public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
-        public static object FromJson(string json, Type type)
-        {
-            if (json == null) throw new ArgumentNullException("json");
-            if (json.Trim().Length == 0) return type.IsValueType ? Activator.CreateInstance(type) : null;
-            if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + "'.");
-            object obj = Create(type);
-            Read(json, obj);
-            return obj;
-        }
-
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             if (objectToOverwrite == null) throw new ArgumentNullException("objectToOverwrite");

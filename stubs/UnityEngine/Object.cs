@@ -18,7 +18,6 @@ namespace UnityEngine
         public virtual string name { get { return objectName; } set { objectName = value; } }
         public int GetInstanceID() { return instanceId; }
 
-        static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
         /// <summary>A destroyed object equals null; two objects are equal only when they are the same.</summary>
         public static bool operator ==(Object a, Object b)
         {
@@ -27,7 +26,6 @@ namespace UnityEngine
             return ReferenceEquals(b, null) && a.destroyed;
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return !IsNull(o); }
         public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
         public override int GetHashCode() { return instanceId; }
         public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
@@ -41,13 +39,11 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t) { if (obj != null) Engine.ScheduleDestroy(obj, t); }
         /// <summary>Destroys at once instead of at the end of the frame.</summary>
         public static void DestroyImmediate(Object obj) { if (obj != null) Engine.DestroyNow(obj); }
-        public static void DontDestroyOnLoad(Object target) { }
 
         // ---- Find (active scene objects only) ----
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { return Engine.FindObjects(type).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindObjects(typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type type) { return Engine.FindObjects(type).ToArray(); }
     }
 
     /// <summary>Deep copy of objects and hierarchies, the way the engine's serializer clones them.</summary>

@@ -26,15 +26,7 @@ namespace UnityEngine
     {
         /// <summary>The engine's built-in layers and the project's own ones (the code names FoodEating and AI).</summary>
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "FoodEating", "AI" };
-        public int value;
-        public static implicit operator int(LayerMask m) { return m.value; }
         public static int NameToLayer(string name) { return Array.IndexOf(names, name); }
-        public static int GetMask(params string[] layerNames)
-        {
-            int m = 0;
-            foreach (var n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-            return m;
-        }
     }
 
     public static class Physics2D

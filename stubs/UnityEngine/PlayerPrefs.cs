@@ -18,9 +18,7 @@ namespace UnityEngine
             set { filePath = value; Load(); }
         }
 
-        public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
-        public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; Save(); }
         public static void SetString(string key, string value) { values[key] = value ?? ""; Save(); }

@@ -21,7 +21,6 @@ namespace UnityEngine
             return new Sprite { texture = texture, rect = rect, pivot = pivot };
         }
     }
-    public class Font : Object { }
 
     public class Material : Object
     {
@@ -61,7 +60,7 @@ namespace UnityEngine
         public float time = 5;
     }
 
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+    public enum TextAnchor { UpperLeft = 0 }
 
     public class TextMesh : Component
     {
@@ -77,7 +76,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true;
     }
 
     /// <summary>Keeps the parameters and the state last played; no clips run.</summary>
@@ -88,7 +86,6 @@ namespace UnityEngine
         public bool playback;
         public void SetTrigger(string name) { lastTrigger = name; }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
         public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; playback = true; }
         public void StopPlayback() { playback = false; }
     }
@@ -117,7 +114,6 @@ namespace UnityEngine
                 return s;
             }
         }
-        public bool isPlaying { get { return playing != null; } }
         public bool Play(string name)
         {
             if (this[name] == null) return false;
