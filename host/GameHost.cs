@@ -63,7 +63,6 @@ public static partial class GameHost
         RestoreStatics();
         Engine.Reset();
         CnInputManager.Reset();
-        Application.quitRequested = false;
         quit = false;
         pointer = null;
         PlayerPrefs.FilePath = savePath;
@@ -129,8 +128,9 @@ public static partial class GameHost
 
     #region Commands
     /// <summary>
-    /// What a button press does: the method of the component, by reflection; the argument is
-    /// converted to the parameter's type (several arguments are separated by spaces).
+    /// What a button press does: the method of the game's component, by reflection (the
+    /// stand-ins' own methods are not buttons: no purchase is delivered from here); the argument
+    /// is converted to the parameter's type (several arguments are separated by spaces).
     /// </summary>
     static void Click(string rest)
     {
@@ -142,8 +142,9 @@ public static partial class GameHost
         string arg = p.Length > 1 ? p[1] : null;
 
         var flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
-        var methods = c.GetType().GetMethods(flags).Where(m => m.Name == name).ToList();
-        if (methods.Count == 0) methods = c.GetType().GetMethods(flags).Where(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
+        var game = c.GetType().GetMethods(flags).Where(m => m.DeclaringType.Assembly == typeof(Rider).Assembly).ToList();
+        var methods = game.Where(m => m.Name == name).ToList();
+        if (methods.Count == 0) methods = game.Where(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
         if (methods.Count == 0) throw new MissingMethodException(c.GetType().Name + " has no method " + name);
         int given = arg == null ? 0 : 1;
         MethodInfo method = methods.OrderBy(m => Math.Abs(m.GetParameters().Length - given)).First();
@@ -152,13 +153,18 @@ public static partial class GameHost
         object[] values = ps.Select((q, i) => i < args.Length ? Convert(args[i], q.ParameterType)
             : q.HasDefaultValue ? q.DefaultValue : Default(q.ParameterType)).ToArray();
 
+        // What the store hands back after payment is no button: no product id, no delivery handler.
+        Action<string> paid = IapManager.Instance.actionOnProcessPurchase;
+        if (args.Any(a => typeof(IapManager).GetFields().Any(f => f.IsLiteral && a == (string)f.GetValue(null)))
+            || paid != null && paid.GetInvocationList().Any(d => d.Method == method))
+            throw new InvalidOperationException("only the store delivers a purchase");
         object result = method.Invoke(method.IsStatic ? null : c, values);
         if (result is IEnumerator && c is MonoBehaviour) ((MonoBehaviour)c).StartCoroutine((IEnumerator)result);
         else if (method.ReturnType != typeof(void)) Console.WriteLine("= " + result);
     }
 
     /// <summary>
-    /// Types into an InputField (then ends the edit), moves a Slider or a Scrollbar, ticks a Toggle
+    /// Types into an InputField (then ends the edit), moves a Slider, ticks a Toggle
     /// (each raising its event as the engine does), or sets a plain field or property.
     /// </summary>
     static void Set(string rest)
@@ -184,7 +190,6 @@ public static partial class GameHost
             value = input.text;
         }
         else if (current is Slider) { ((Slider)current).value = ParseFloat(value); value = ((Slider)current).value.ToString(CultureInfo.InvariantCulture); }
-        else if (current is Scrollbar) ((Scrollbar)current).value = ParseFloat(value);
         else if (current is Toggle) ((Toggle)current).isOn = (bool)Convert(value, typeof(bool));
         else if (f != null) f.SetValue(c, Convert(value, type));
         else prop.SetValue(c, Convert(value, type));
