@@ -87,6 +87,7 @@ public static partial class GameHost
         var rate = Add<UiRatePanel>(always, null,
             "subPanel1<targetPanel subPanel2<targetPanel starsSlider<subPanel1 rateButtonGO<subPanel1 listStartGO<subPanel1 listStartGO=5");
         rate.starsSlider.onValueChanged.AddListener(v => rate.OnValueChangedStarsSlider());
+        rate.starsSlider.value = 1; // five stars lit, as RATE counts them
         Label(rate.subPanel1, "Rate us");
         Label(rate.subPanel2, "Thank you!");
         Label(rate.rateButtonGO, "RATE");
@@ -168,7 +169,7 @@ public static partial class GameHost
         var over = Add<UiGameOver>(game, null,
             "ScoreResult<panel TimeResult<panel KillsResult<panel TotalResult<panel Time<panel Kills<panel PanelBonusGO<panel " +
             "BonusResult<PanelBonusGO PanelBonusPanelVictorySmallGO<PanelBonusGO PanelBonusPanelDefeatSmallGO<PanelBonusGO " +
-            "EnemyKilledYouText<panel VictoryPanelGO<panel1 DefeatPanelGO<panel1 NameBestRider<CharacterPanelGO " +
+            "EnemyKilledYouText<panel0 VictoryPanelGO<panel1 DefeatPanelGO<panel1 NameBestRider<CharacterPanelGO " +
             "ScoreResultBestRider<CharacterPanelGO equipmentBestRider<CharacterPanelGO");
         foreach (RectTransform panel in new[] { over.panel, over.panel0, over.panel1 }) panel.gameObject.AddComponent<CanvasGroup>();
         Label(over.VictoryPanelGO, "VICTORY");

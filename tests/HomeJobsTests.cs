@@ -138,11 +138,12 @@ public class HomeJobsTests
         UiRatePanel rate = UiRatePanel.Instance;
         Assert.True(rate.targetPanel.activeSelf);
 
-        Jobs.Run("set UiRatePanel.starsSlider 0.8");
-        Assert.Equal(4, rate.listStartGO.Count(s => s.activeSelf));
+        Assert.Equal(5, rate.listStartGO.Count(s => s.activeSelf));
         Assert.True(rate.rateButtonGO.activeSelf);
         Assert.Contains("OpenURL: market://", Jobs.Run("click UiRatePanel.OnRate", "wait 1"));
         Assert.True(rate.subPanel2.activeSelf);
+        Jobs.Run("set UiRatePanel.starsSlider 0.1");
+        Assert.Equal(1, rate.listStartGO.Count(s => s.activeSelf));
 
         Jobs.Run("click UiRatePanel.OnClose");
         Assert.False(rate.targetPanel.activeSelf);

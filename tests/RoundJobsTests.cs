@@ -108,6 +108,7 @@ public class RoundJobsTests
         Jobs.Run("wait 1.5");
         Assert.True(over.VictoryPanelGO.activeInHierarchy);
         Jobs.Run("wait 3");
+        Assert.False(over.EnemyKilledYouText.gameObject.activeInHierarchy);
         Assert.Equal(1, Prefs.winCountKingMode);
         Assert.Equal("300", over.BonusResult.text);
         Assert.True(over.PanelBonusPanelVictorySmallGO.activeSelf);
@@ -118,7 +119,7 @@ public class RoundJobsTests
         while (bots.listBaseRider.Count > 2) Jobs.KillBot();
         Rider killer = Jobs.KillPlayer();
         Jobs.Run("wait 1.2");
-        Assert.True(over.panel0.gameObject.activeSelf);
+        Assert.True(over.EnemyKilledYouText.gameObject.activeInHierarchy);
         Assert.Equal(killer.riderDataEntity.name + " killed you", over.EnemyKilledYouText.text);
         Jobs.Run("wait 2");
         Assert.True(over.DefeatPanelGO.activeInHierarchy);
@@ -152,6 +153,7 @@ public class RoundJobsTests
         Jobs.Run("wait 5");
         Assert.Equal(1, Prefs.winCountTeamMode);
         Assert.True(UiGameOver.Instance.VictoryPanelGO.activeSelf);
+        Assert.False(UiGameOver.Instance.EnemyKilledYouText.gameObject.activeInHierarchy);
         Assert.Equal("400", UiGameOver.Instance.BonusResult.text);
     }
 
