@@ -131,6 +131,14 @@ public class Equipment : MonoBehaviour
     /// </summary>
     public void SetCaseAddition()
     {
+        SetCaseAddition(rider.riderDataEntity.setProfile);
+    }
+
+    /// <summary>
+    /// The same rules for a look that no rider wears (the skins screen's preview).
+    /// </summary>
+    public void SetCaseAddition(SetProfile setProfile)
+    {
         for (int i = 0; i < additionsList.Count; i++)
         {
             Transform t0 = additionsList[i];
@@ -141,24 +149,24 @@ public class Equipment : MonoBehaviour
 
 
 
-        if (rider.riderDataEntity.setProfile.weaponIndex == 6 && rider.riderDataEntity.setProfile.garmentIndex == 2 && rider.riderDataEntity.setProfile.tattoIndex == 2)
+        if (setProfile.weaponIndex == 6 && setProfile.garmentIndex == 2 && setProfile.tattoIndex == 2)
         {
             Transform t = additionsList[0];
             t.gameObject.SetActive(true);
 
         }
-        if (rider.riderDataEntity.setProfile.weaponIndex == 12 && rider.riderDataEntity.setProfile.garmentIndex == 8 && rider.riderDataEntity.setProfile.tattoIndex == 8)
+        if (setProfile.weaponIndex == 12 && setProfile.garmentIndex == 8 && setProfile.tattoIndex == 8)
         {
             Transform t = additionsList[1];
             t.gameObject.SetActive(true);
 
         }
-        if (rider.riderDataEntity.setProfile.tattoIndex == 0)
+        if (setProfile.tattoIndex == 0)
         {
             Transform t = additionsList[2];
             t.gameObject.SetActive(true);
         }
-        if (rider.riderDataEntity.setProfile.garmentIndex == 7)
+        if (setProfile.garmentIndex == 7)
         {
             Transform t = additionsList[3];
             t.gameObject.SetActive(true);

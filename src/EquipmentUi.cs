@@ -25,6 +25,10 @@ public class EquipmentUi : MonoBehaviour
     /// The last item tapped, bought by BuySelected.
     /// </summary>
     private ItemObject selectedItem;
+    /// <summary>
+    /// The look on the character, for the extras that Equipment adds to it.
+    /// </summary>
+    private Equipment.SetProfile previewProfile;
 
     #region Singleton
     public static EquipmentUi Instance
@@ -153,11 +157,12 @@ public class EquipmentUi : MonoBehaviour
     {
         switch (type)
         {
-            case ItemObjectType.WEAPON: equipment.SetPike(index); break;
-            case ItemObjectType.GARMENT: equipment.SetGarment(index); break;
-            case ItemObjectType.TATTO: equipment.SetTattos(index); break;
+            case ItemObjectType.WEAPON: equipment.SetPike(index); previewProfile.weaponIndex = index; break;
+            case ItemObjectType.GARMENT: equipment.SetGarment(index); previewProfile.garmentIndex = index; break;
+            case ItemObjectType.TATTO: equipment.SetTattos(index); previewProfile.tattoIndex = index; break;
             default: equipment.SetCase(index, equipment.coloursList); break;
         }
+        equipment.SetCaseAddition(previewProfile);
     }
 
     ref int SelectedIndex(ItemObjectType type)

@@ -13,15 +13,16 @@ public class TimeProvider : MonoBehaviour
     }
 
     /// <summary>
-    /// Whole calendar days from a date saved with Convert.ToString(DateTime) to now, e.g. 1 for
-    /// yesterday at any hour. int.MinValue when the date cannot be read (nothing saved yet).
+    /// Whole days (full 24 h) from a time saved with Convert.ToString(DateTime) to now, so a new
+    /// day comes when the missions' countdown to that time + 1 day runs out. int.MinValue when the
+    /// date cannot be read (nothing saved yet).
     /// </summary>
     public static int GetDifferenceDays(string savedDate)
     {
         DateTime dateTime;
         if (String.IsNullOrEmpty(savedDate) || !DateTime.TryParse(savedDate, out dateTime)) return int.MinValue;
 
-        return (LastReceovedDateTime.Date - dateTime.Date).Days;
+        return (LastReceovedDateTime - dateTime).Days;
     }
 
     private void Start()

@@ -8,13 +8,14 @@ using Xunit;
 public class RulesPrefsTests : RulesTestBase
 {
     [Theory]
-    [InlineData(0, 0, 0, 1, 0)]
-    [InlineData(1, 23, 59, 59, 1)]
-    [InlineData(1, 0, 0, 0, 1)]
-    [InlineData(3, 12, 0, 0, 3)]
-    public void DifferenceIsInWholeCalendarDays(int daysBack, int hour, int minute, int second, int expected)
+    [InlineData(0, 0)]
+    [InlineData(23 * 60 + 59, 0)]
+    [InlineData(24 * 60 + 1, 1)]
+    [InlineData(47 * 60 + 59, 1)]
+    [InlineData(72 * 60 + 1, 3)]
+    public void DifferenceIsInFull24HourPeriods(int minutesBack, int expected)
     {
-        DateTime saved = DateTime.UtcNow.Date.AddDays(-daysBack).Add(new TimeSpan(hour, minute, second));
+        DateTime saved = DateTime.UtcNow.AddMinutes(-minutesBack);
         Assert.Equal(expected, TimeProvider.GetDifferenceDays(Convert.ToString(saved)));
     }
 

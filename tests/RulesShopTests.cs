@@ -130,6 +130,18 @@ public class RulesShopTests : RulesTestBase
         Click("UiHome.OnClickSkins");
         Assert.True(Previewed(3) && !Previewed(0));
     }
+
+    [Fact]
+    public void PreviewShowsOnlyTheExtrasThatTheRoundShowsForThatLook()
+    {
+        Launch();
+        Click("UiHome.OnClickSkins");
+        List<Transform> extras = EquipmentUi.Instance.equipment.additionsList;
+        Assert.DoesNotContain(extras, e => e.gameObject.activeSelf);
+
+        Click("Tattoo0/ItemObject.OnClickItem");
+        Assert.Equal(new[] { 2 }, Enumerable.Range(0, extras.Count).Where(i => extras[i].gameObject.activeSelf));
+    }
     #endregion
 
     #region Store, ads, balance
