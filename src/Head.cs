@@ -172,9 +172,8 @@ public class Head : MonoBehaviour
                 return;
             }
 
-            // The killer's name is kept from the first kill that happens before the game-over
-            // screen opens.
-            if (!UiGameOver.Instance.IsOpen)
+            // The player's killer is named, unless the game-over screen is already open.
+            if (!UiGameOver.Instance.IsOpen && rider.riderDataEntity.riderType.Equals(BaseRiderType.ENEMY_PLAYER_RIDER))
             {
                 UiGameOver.EnemyKilledYouString = riderTemp.riderDataEntity.name;
             }

@@ -170,7 +170,7 @@ public static class MathUtils
     }
 
     /// <summary>
-    /// The tries use the full radius with a wider 50-unit clearance from bot heads.
+    /// The tries use the full radius with a wider 50-unit clearance from any head, the player's too.
     /// </summary>
     public static Vector2 PosAvailableToSpawnNotNearThePlayer()
     {
@@ -181,7 +181,7 @@ public static class MathUtils
         for (int i = 0; i < 50; i++)
         {
             Vector2 result = MathUtils.GetRandomPositionInsideBoxByRadius(radius);
-            if (CanGenerate(result, 50, false))
+            if (CanGenerate(result, 50, true))
             {
                 return result;
             }

@@ -245,10 +245,10 @@ public class RiderAI : MonoBehaviour
         return vec;
     }
     /// <summary>
-    /// A rival's head staying in range makes the bot attack if it has more points, or the rival's
-    /// head is closer than 5 units, or a CHASE_CHANCE_WHEN_ATTACK roll succeeds. Otherwise it
-    /// flees. Either way, the idle timer resets to its full value, which rate-limits these
-    /// reactions.
+    /// A rival's head (not a teammate's in TEAM) staying in range makes the bot attack if it has
+    /// more points, or the rival's head is closer than 5 units, or a CHASE_CHANCE_WHEN_ATTACK roll
+    /// succeeds. Otherwise it flees. Either way, the idle timer resets to its full value, which
+    /// rate-limits these reactions.
     /// </summary>
     private void OnTriggerStay2D(Collider2D collider2DObj) {
         bool canDoIt = (chaseTargetRiderState && targetRider != null && targetRider.dieing == false) == false;
@@ -262,7 +262,12 @@ public class RiderAI : MonoBehaviour
             Rider riderObj = trObj.GetComponentInParent<Rider>();
             // The id comparison skips the bot's own head.
             if (riderObj != null && rider.riderDataEntity.id != riderObj.riderDataEntity.id) {
-                
+
+                // для комманд
+                if (AllGameSceneManager.CurrentMode == GameMode.TEAM && rider.riderDataEntity.riderTeamId == riderObj.riderDataEntity.riderTeamId) {
+                    return;
+                }
+
                 if (rider.points > riderObj.points) {
                     Chase(trObj);
                     sprint = true;

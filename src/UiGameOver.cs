@@ -234,6 +234,7 @@ public class UiGameOver : MonoBehaviour
                     {
                         ShowAdAndCallActionFunction(StartCoroutine_FadeIn0);
                     }
+                    panel0_IsOpened = true;
                 }
             }
         }
@@ -436,7 +437,7 @@ public class UiGameOver : MonoBehaviour
 
 	IEnumerator FadeIn1()
 	{
-        // IsVictory is true only in KING or TEAM, and any win raises both modes' win counters.
+        // IsVictory is true only in KING or TEAM; each win counter counts only in its own mode.
         if (IsVictory())
         {
             GameModeController.IncWinCountKingMode();
@@ -690,6 +691,7 @@ public class UiGameOver : MonoBehaviour
         else
         {
             StateAllowGiveBonus = false;
+            PlayerDeadByNumber = 0;
         }
     }
 

@@ -110,6 +110,62 @@ public class RulesRoundTests : RulesTestBase
         Assert.False(player.dieing);
     }
 
+    [Fact]
+    public void BotSpawnPointIsClearOfThePlayersHead()
+    {
+        Launch();
+        StartRound(GameMode.CLASSIC);
+        BotManager.Instance.RemoveAll();
+        PlayerManager.Instance.singleRider.Head.tr.position = new Vector3(0, 0, -10);
+        RiderScriptableObject data = GameHost.RiderData;
+        int radius = data.radiusSpawn_Bot;
+        data.radiusSpawn_Bot = 70;
+        try
+        {
+            for (int i = 0; i < 20; i++)
+                Assert.DoesNotContain(Physics2D.OverlapCircleAll(MathUtils.PosAvailableToSpawnNotNearThePlayer(), 50), c => c.CompareTag("Head"));
+        }
+        finally { data.radiusSpawn_Bot = radius; }
+    }
+
+    [Theory]
+    [InlineData(true, false)]
+    [InlineData(false, true)]
+    public void TeamBotReactsToAnOpponentsHeadInRangeButNotToATeammates(bool sameTeam, bool reacts)
+    {
+        Launch();
+        StartRound(GameMode.TEAM);
+        Rider player = PlayerManager.Instance.singleRider;
+        Rider bot = BotManager.Instance.listBaseRider.First(b => (b.riderDataEntity.riderTeamId == player.riderDataEntity.riderTeamId) == sameTeam);
+        RiderAI ai = bot.GetComponentInChildren<RiderAI>();
+        ai.chaseTargetRiderState = false;
+        ai.leftTimeToDoNothing = 0;
+
+        ai.gameObject.SendMessage("OnTriggerStay2D", player.boxCollider2D_Head);
+
+        Assert.Equal(reacts, ai.leftTimeToDoNothing > 0);
+    }
+
+    [Fact]
+    public void TeamKillScreenOpensOnceWhileBothTeamsPlayOn()
+    {
+        Launch();
+        StartRound(GameMode.TEAM);
+        Rider player = PlayerManager.Instance.singleRider;
+        Rider killer = BotManager.Instance.listBaseRider.First(b => b.riderDataEntity.riderTeamId != player.riderDataEntity.riderTeamId);
+        player.isGhost = killer.isGhost = false;
+        player.Head.gameObject.SendMessage("OnTriggerEnter2D", killer.equipment.pike.pike1.GetComponent<Collider2D>());
+        UiGameOver over = UiGameOver.Instance;
+        Engine.Run(1.5f);
+        Assert.True(over.panel0.gameObject.activeSelf);
+
+        // Another kill in the round checks for the game's end again.
+        over.CheckGameOver();
+        Engine.Run(2f);
+        Assert.False(over.panel0.gameObject.activeSelf);
+        Assert.True(over.panel.gameObject.activeSelf);
+    }
+
     [Theory]
     [InlineData(0, "300")]
     [InlineData(1, "200")]
@@ -129,6 +185,25 @@ public class RulesRoundTests : RulesTestBase
 
         Assert.Equal(bonus != null, over.PanelBonusGO.activeSelf);
         if (bonus != null) Assert.Equal(bonus, over.BonusResult.text);
+    }
+
+    [Fact]
+    public void KingPlaceOfAnEarlierRoundPaysNothingWhenFiveBotsAreLeft()
+    {
+        Launch();
+        StartRound(GameMode.KING);
+        UiGameOver over = UiGameOver.Instance;
+        KeepBots(BotManager.Instance.listBaseRider, 0);
+        over.SetStateAllowGiveBonus();
+        over.OkClose(false);
+
+        StartRound(GameMode.KING);
+        KeepBots(BotManager.Instance.listBaseRider, 5);
+        over.SetStateAllowGiveBonus();
+        CurrencyController.SetBalance(10);
+        int reward = CounterManager.Instance.TotalResult;
+        over.OkClose(false);
+        Assert.Equal(10 + reward, CurrencyController.GetBalance());
     }
 
     [Theory]
