@@ -77,9 +77,9 @@ public class MissionController : MonoBehaviour
                 // Range with int bounds excludes the max, so index is in [0, Count).
                 int index = UnityEngine.Random.Range(0, listAward.Count);
 
-                // Positions taken in earlier tiers are refused in later tiers too. The third tier
-                // therefore needs at least three profiles, and the loop only exits on a pick.
-                if (listTemp.Contains(index)) continue;
+                // Positions taken in earlier tiers are refused in later tiers too, while this tier
+                // still has a position that is not taken.
+                if (listTemp.Contains(index) && listTemp.FindAll(i => i < listAward.Count).Count < listAward.Count) continue;
 
                 MissionProfile missionProfile = listAward[index];
 

@@ -70,14 +70,13 @@ public class ParseLevels : MonoBehaviour
             str = str.Replace("\r", string.Empty).Replace("\t", string.Empty);
             if (!string.IsNullOrEmpty(str))
             {
-                // Matching is by substring anywhere in the line. "DAY " is checked first, so a
-                // line holding both is a day header. A value line whose text contains "DAY " or
-                // "Mission " is also taken as a header.
-                if (str.Contains("DAY "))
+                // A header starts with "DAY " or "Mission ". A value line whose text contains
+                // either word elsewhere stays a value.
+                if (str.StartsWith("DAY "))
                 {
                     stage = 1;
                 }
-                else if (str.Contains("Mission "))
+                else if (str.StartsWith("Mission "))
                 {
                     stage = 2;
                 }

@@ -54,8 +54,8 @@ public class ParseLevels_Random : MonoBehaviour
     public void FilterTextAsset(Action<string> callBack, Action callBack0, Action<MissionScriptableObject> callBack1)
     {
         
-        // The pass index is used as the variant index. Every value that lists variants must
-        // therefore list at least three, or pass 2 indexes past the end.
+        // The pass index is used as the variant index. A value that lists fewer variants keeps
+        // its last one for the later passes.
         for(int i=0; i<3;i++)
         {
             FilterTextAsset0(i);
@@ -81,13 +81,13 @@ public class ParseLevels_Random : MonoBehaviour
             str = str.Replace("\r", string.Empty).Replace("\t", string.Empty);
             if (!string.IsNullOrEmpty(str))
             {
-                // Substring match, with "DAY " checked before "Mission ". Value text containing
-                // either word is taken as a header.
-                if (str.Contains("DAY "))
+                // A header starts with "DAY " or "Mission "; value text containing either word
+                // elsewhere stays a value.
+                if (str.StartsWith("DAY "))
                 {
                     stage = 1;
                 }
-                else if (str.Contains("Mission "))
+                else if (str.StartsWith("Mission "))
                 {
                     stage = 2;
                 }
@@ -141,11 +141,12 @@ public class ParseLevels_Random : MonoBehaviour
                         string newValueStr = splitStr[1];
                             // A value without '|' is used unchanged on every pass. Empty variants
                             // are dropped, so "5||10" counts as two. Example: "kills:5|10|15"
-                            // gives 5 on pass 0, 10 on pass 1 and 15 on pass 2.
+                            // gives 5 on pass 0, 10 on pass 1 and 15 on pass 2; "kills:5|10" gives
+                            // 10 on pass 2.
                             var splitStr1 = newValueStr.Split(new string[] { "|" }, StringSplitOptions.RemoveEmptyEntries).ToList();
                             if(splitStr1.Count > 1)
                             {
-                                newValueStr = splitStr1[iterator];
+                                newValueStr = splitStr1[Math.Min(iterator, splitStr1.Count - 1)];
                             }
                         mission_profile = SetMissionProfile(mission_profile,splitStr[0],newValueStr);
                     }

@@ -190,6 +190,19 @@ public class RulesMissionsTests : RulesTestBase
     }
 
     [Fact]
+    public void RandomDayIsDrawnWhenALaterTierHasNoFreePosition()
+    {
+        Launch();
+        var goals = new[] { MissionBasicGoal.KILL, MissionBasicGoal.SURVIVE, MissionBasicGoal.EARNMONEY };
+        MissionController mc = NewController(new MissionProfile[0], goals.Select((goal, tier) => Mission(goal, 500 * (tier + 1))));
+        Prefs.missionsLastDate = DateDaysAgo(0);
+        ForgetSavedMissions();
+
+        Assert.True(System.Threading.Tasks.Task.Run(() => mc.InitVars()).Wait(5000));
+        Assert.Equal(goals, mc.listCurrentMissionProfile.Select(p => p.missionBasicGoal));
+    }
+
+    [Fact]
     public void RandomMissionsAndProgressAreKeptWithinTheDayAndRenewedTheNextDay()
     {
         string save = LaunchWith(() =>
@@ -426,6 +439,7 @@ public class RulesMissionsTests : RulesTestBase
     [InlineData("game_mode:TEAM", "game_mode", "TEAM")]
     [InlineData("game_mode:ALL", "game_mode", "NONE")]
     [InlineData("text_title_in_card:Kill 3", "game_mode", "ALL")]
+    [InlineData("text_title_in_card:Mission DAY 2", "text_title_in_card", "Mission DAY 2")]
     [InlineData("kill_type_character:RAGNAROK", "kill_type_character", "RAGNAROK")]
     [InlineData("play_type_character:ORC", "play_type_character", "NONE")]
     [InlineData("\ttext_title_in_card:Kill 3\r", "text_title_in_card", "Kill 3")]
@@ -451,12 +465,12 @@ public class RulesMissionsTests : RulesTestBase
     public void ParseLevelsRandomMakesThreeVariantsOfEachMissionInPassOrder()
     {
         string text = "Mission 1\nkills:2|4|6\ncount_award_mission_completed:500||1000|1500\ntext_title_in_card:A|B|C\n" +
-                      "Mission 2\nsurvive_time:30\ntext_title_in_card:S\n";
+                      "Mission 2\nsurvive_time:30|45\ntext_title_in_card:S\n";
         List<MissionProfile> parsed = Parse(true, text);
         Assert.Equal(new[] { 2, 0, 4, 0, 6, 0 }, parsed.Select(p => p.kills));
         Assert.Equal(new[] { 500, 0, 1000, 0, 1500, 0 }, parsed.Select(p => p.count_award_mission_completed));
         Assert.Equal(new[] { "A", "S", "B", "S", "C", "S" }, parsed.Select(p => p.text_title_in_card));
-        Assert.Equal(new[] { 0, 30, 0, 30, 0, 30 }, parsed.Select(p => p.survive_time));
+        Assert.Equal(new[] { 0, 30, 0, 45, 0, 45 }, parsed.Select(p => p.survive_time));
     }
     #endregion
 }
