@@ -217,7 +217,13 @@ public class AdsManager : MonoBehaviour
 
     public void RequestInterstitial()
     {
-        // Each request builds a new InterstitialAd and attaches this object's handlers to it.
+        // Each request builds a new InterstitialAd and attaches this object's handlers to it. A
+        // former one still held is destroyed first, so its events no longer reach this object.
+        if (interstitialAd != null)
+        {
+            RemoveRequestInterstitialListeners();
+            interstitialAd.Destroy();
+        }
         interstitialAd = new InterstitialAd(adUnitId_Interstitial);
         RequestInterstitialListeners();
 

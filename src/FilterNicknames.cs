@@ -67,9 +67,9 @@ public class FilterNicknames : MonoBehaviour
 
         // This copy is used only for matching: it is lowercased, spaces and dots are removed, and
         // some digits and $ become letters. The name that is returned keeps its original form.
-        string ogName = name.ToLower().Replace(" ", string.Empty).Replace("0", "O").Replace("1", "I").Replace("3", "З").Replace(".", string.Empty).Replace("5", "S").Replace("$", "S");
+        string ogName = name.ToLower().Replace(" ", string.Empty).Replace("0", "o").Replace("1", "i").Replace("3", "з").Replace(".", string.Empty).Replace("5", "s").Replace("$", "s");
 
-        System.Text.RegularExpressions.Regex eng = new System.Text.RegularExpressions.Regex(@"fuck|sperm|hui|cock|dick|niger|nigger|pidar|pidor|blya|voodoo|cunt|cum|bitch|rapist|paper.io|paperio|vagina|rape|suka|penis|prostitute|pussy|masturba|hitler|nazi|minet|vagin|butt.hole|p0huj|pohuj|p0hui|pizda|sex|.io|asshole|faggot|gay|porn|wank|masturbate|tits");
+        System.Text.RegularExpressions.Regex eng = new System.Text.RegularExpressions.Regex(@"fuck|sperm|hui|cock|dick|niger|nigger|pidar|pidor|blya|voodoo|cunt|cum|bitch|rapist|paper.io|paperio|vagina|rape|suka|penis|prostitute|pussy|masturba|hitler|nazi|minet|vagin|butt.hole|p0huj|pohuj|p0hui|pizda|sex|\.io|asshole|faggot|gay|porn|wank|masturbate|tits");
         System.Text.RegularExpressions.Regex rus = new System.Text.RegularExpressions.Regex(@"хуй|бля|пизд|иба|еба|ёба|сука|суки|суку|ебу|охуе|вафл|пидор|пидар|гандон|блять|мудак|шалава|писька|жоп|фак|соси|соска|писос|член|пенис|проститу|сосет|сосёт|пися|мастурб|конч|дроч|гитлер|нацис|нациз|траха|трахн|минет|влагал|вагин|раком|хуесос|секс|уёбок|уебок|спид|гей");
         System.Text.RegularExpressions.Match engResult = eng.Match(ogName);
         System.Text.RegularExpressions.Match rusResult = rus.Match(ogName);

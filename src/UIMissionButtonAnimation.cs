@@ -80,7 +80,7 @@ public class UIMissionButtonAnimation : MonoBehaviour
 		float time = 1f;
 
 		Vector3 beginPosition = beginPoint;
-		Vector3 endPosition = go.transform.position + Vector3.up * 100f;
+		Vector3 endPosition = beginPoint + Vector3.up * 100f;
 		
 		Vector3 middlePoint = CUtils.GetMiddlePoint (beginPosition, endPosition, 0f);
 		Vector3[] path0 = new Vector3[] {beginPosition, middlePoint, endPosition};
@@ -140,9 +140,12 @@ public class UIMissionButtonAnimation : MonoBehaviour
 	
 	private void ResetPosition()
 	{
-		// Cancels any tween still running on the panel before snapping it to the rest position.
+		// Cancels any tween still running on the panel before snapping it to the rest position,
+		// upright and at its own scale, where the tweens end.
 		iTween.Stop (targetPanel);
 		targetPanel.transform.position = beginPoint;
+		targetPanel.transform.rotation = Quaternion.identity;
+		targetPanel.transform.localScale = Vector3.one;
 	}
 
 	void OnDisable ()

@@ -366,6 +366,8 @@ public class UiMissionPanel : MonoBehaviour
 				while (true) 
 		{
 			System.TimeSpan differenceTimeSpan = newDate.Subtract(System.DateTime.UtcNow);
+			// Past the deadline the countdown stays at 00:00:00.
+			if (differenceTimeSpan < System.TimeSpan.Zero) differenceTimeSpan = System.TimeSpan.Zero;
 			
 			// Only the hours component is shown, so whole days are dropped. Each field is padded
 			// to two digits: 5 h 7 m 9 s reads 05:07:09.
@@ -398,7 +400,7 @@ public class UiMissionPanel : MonoBehaviour
 		{
 			
 			StopCoroutine (coroutineIShowAnimatedCloudText);
-			coroutineIUpdateCountDownText = null;
+			coroutineIShowAnimatedCloudText = null;
 		}
 	}
 

@@ -117,6 +117,16 @@ public class HomeJobsTests
         Rider player = Jobs.Play(GameMode.CLASSIC);
         SimpleJoystick2 joystick = UiSystem.Instance.joystick;
         Assert.True(joystick.isArrowJoystick);
+        // The first press through a camera-rendered canvas moves the stick as a later one does.
+        var press = new UnityEngine.EventSystems.PointerEventData { position = new Vector2(300, 200), pressEventCamera = Camera.main };
+        Vector2[] axes = new Vector2[2];
+        for (int i = 0; i < 2; i++)
+        {
+            joystick.OnPointerDown(press);
+            axes[i] = new Vector2(CnInputManager.GetAxis("Horizontal"), CnInputManager.GetAxis("Vertical"));
+            joystick.OnPointerUp(press);
+        }
+        Assert.Equal(axes[0], axes[1]);
         Jobs.Run("drag 0 -1", "wait 1");
         Assert.True(CnInputManager.GetAxis("Vertical") < 0);
         Assert.True(player.Head.tr.up.y < -0.5f);

@@ -64,12 +64,12 @@ public class ToolJobsTests
         File.WriteAllText(path, "Old\n");
         var filter = Tool<FilterNicknames>(f =>
         {
-            f.targetTextAsset = new TextAsset("Bob\nStupidKing\nAlice\nsexy\nBob.com\nAlice\n");
+            f.targetTextAsset = new TextAsset("Bob\nStupidKing\nMario\nAlice\nsexy\n5exy\nBob.com\nAlice\n");
             f.filterTextAsset = new TextAsset(Data("BadWords.txt"));
             f.path = path;
         });
         filter.FilterTextAsset();
-        Assert.Equal("Old\nBob\nAlice\n", File.ReadAllText(path));
+        Assert.Equal("Old\nBob\nMario\nAlice\n", File.ReadAllText(path));
         File.Delete(path);
     }
 

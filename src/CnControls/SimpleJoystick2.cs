@@ -534,6 +534,8 @@ namespace CnControls
 
         private void OnPointerDown_Arrow2(PointerEventData eventData)
         {
+            CurrentEventCamera = eventData.pressEventCamera ?? CurrentEventCamera;
+
             Vector3 worldJoystickPosition;
             RectTransformUtility.ScreenPointToWorldPointInRectangle(_stickTransform, eventData.position, CurrentEventCamera, out worldJoystickPosition);
 
