@@ -47,11 +47,11 @@ public class FilterNicknames : MonoBehaviour
         // Removes carriage returns so CRLF and LF files split the same way. Empty lines and
         // duplicates are dropped.
         rawNames = rawNames.Replace("\r", string.Empty);
-        Names = rawNames.Split(new string[] { "\n" }, System.StringSplitOptions.RemoveEmptyEntries).ToList().Distinct().ToList();
+        Names = rawNames.Split(new string[] { "\n" }, System.StringSplitOptions.RemoveEmptyEntries).Distinct().ToList();
 
         string rawWords = filterTextAsset.text;
         rawWords = rawWords.Replace("\r", string.Empty);
-        BadWords = rawWords.Split(new string[] { "\n" }, System.StringSplitOptions.RemoveEmptyEntries).ToList().Distinct().ToList();
+        BadWords = rawWords.Split(new string[] { "\n" }, System.StringSplitOptions.RemoveEmptyEntries).Distinct().ToList();
     }
 
     string GetGoodName(string name)
@@ -67,26 +67,26 @@ public class FilterNicknames : MonoBehaviour
 
         // This copy is used only for matching: it is lowercased, spaces and dots are removed, and
         // some digits and $ become letters. The name that is returned keeps its original form.
-        string ogName = name.ToLower().Replace(" ", string.Empty).Replace("0", "o").Replace("1", "i").Replace("3", "з").Replace(".", string.Empty).Replace("5", "s").Replace("$", "s");
+        string normalizedName = name.ToLower().Replace(" ", string.Empty).Replace("0", "o").Replace("1", "i").Replace("3", "з").Replace(".", string.Empty).Replace("5", "s").Replace("$", "s");
 
         System.Text.RegularExpressions.Regex eng = new System.Text.RegularExpressions.Regex(@"fuck|sperm|hui|cock|dick|niger|nigger|pidar|pidor|blya|voodoo|cunt|cum|bitch|rapist|paper.io|paperio|vagina|rape|suka|penis|prostitute|pussy|masturba|hitler|nazi|minet|vagin|butt.hole|p0huj|pohuj|p0hui|pizda|sex|\.io|asshole|faggot|gay|porn|wank|masturbate|tits");
         System.Text.RegularExpressions.Regex rus = new System.Text.RegularExpressions.Regex(@"хуй|бля|пизд|иба|еба|ёба|сука|суки|суку|ебу|охуе|вафл|пидор|пидар|гандон|блять|мудак|шалава|писька|жоп|фак|соси|соска|писос|член|пенис|проститу|сосет|сосёт|пися|мастурб|конч|дроч|гитлер|нацис|нациз|траха|трахн|минет|влагал|вагин|раком|хуесос|секс|уёбок|уебок|спид|гей");
-        System.Text.RegularExpressions.Match engResult = eng.Match(ogName);
-        System.Text.RegularExpressions.Match rusResult = rus.Match(ogName);
+        System.Text.RegularExpressions.Match engResult = eng.Match(normalizedName);
+        System.Text.RegularExpressions.Match rusResult = rus.Match(normalizedName);
 
         // Bad-word entries are plain, case-sensitive substrings, not regexes.
-        bool isWordCheck = false;
+        bool containsBadWord = false;
         for (int i = 0; i < BadWords.Count; i++)
         {
-            if (ogName.Contains(BadWords.ElementAt(i)))
+            if (normalizedName.Contains(BadWords.ElementAt(i)))
             {
-                isWordCheck = true;
+                containsBadWord = true;
                 break;
             }
         }
 
         // Any hit rejects the whole name with an empty string; nothing is cut out of it.
-        if (engResult.Success || rusResult.Success || isWordCheck)
+        if (engResult.Success || rusResult.Success || containsBadWord)
         {
             return string.Empty;
         }

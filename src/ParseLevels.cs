@@ -41,9 +41,6 @@ public class ParseLevels : MonoBehaviour
     
     public void LoadLines()
     {
-        var text = targetTextAsset.text;
-        text.Replace("\r", string.Empty);
-
         // Blank lines are dropped, so Lines indices do not match file line numbers. Any "\r" from
         // CRLF files stays at line ends here and is stripped per line while parsing.
         Lines = targetTextAsset.text.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries).ToList();
@@ -51,9 +48,9 @@ public class ParseLevels : MonoBehaviour
 
     /// <summary>
     /// Appends to the existing list without clearing it, so each run adds the file's missions
-    /// again. callBack0 runs after the last mission is stored.
+    /// again. onFinished runs after the last mission is stored.
     /// </summary>
-    public void FilterTextAsset(Action<string> callBack, Action callBack0, Action<MissionScriptableObject> callBack1)
+    public void FilterTextAsset(Action<string> callBack, Action onFinished, Action<MissionScriptableObject> callBack1)
     {
         Debug.Log("Start Load text files");
         LoadLines();
@@ -107,12 +104,12 @@ public class ParseLevels : MonoBehaviour
                 {
                     // The day number is only logged and is not kept in any profile. Example: "DAY
                     // 3" becomes "3", which parses to 3.
-                    string temporally_buffer = str;
-                    temporally_buffer = temporally_buffer.Replace("DAY", string.Empty).Replace(" ",string.Empty);
-                    int stage_number = 0;
-                    if (int.TryParse(temporally_buffer, out stage_number))
+                    string dayText = str;
+                    dayText = dayText.Replace("DAY", string.Empty).Replace(" ",string.Empty);
+                    int day_number = 0;
+                    if (int.TryParse(dayText, out day_number))
                     {
-                        print($"dayNumber = [{stage_number}]");
+                        print($"dayNumber = [{day_number}]");
                     }else
                     {
                         print("ERROR dayNumber String could not be parsed.");
@@ -121,16 +118,15 @@ public class ParseLevels : MonoBehaviour
 
                 if (stage == 3)
                 {
-                    str = str.Replace("\r", string.Empty).Replace("\t",string.Empty);
                     // Exactly two parts are required. "kills:5" gives ["kills","5"]. A value
                     // containing ':' gives three or more parts, and "kills:" gives one, so both
                     // lines are rejected. Parts are not trimmed, so "kills :5" has the key "kills
                     // " and matches no case.
-                    var splitStr = str.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries).ToList();
+                    var keyAndValue = str.Split(new string[] { ":" }, StringSplitOptions.RemoveEmptyEntries).ToList();
 
-                    if (splitStr.Count == 2)
+                    if (keyAndValue.Count == 2)
                     {
-                        mission_profile = SetMissionProfile(mission_profile,splitStr[0],splitStr[1]);
+                        mission_profile = SetMissionProfile(mission_profile,keyAndValue[0],keyAndValue[1]);
                     }
                     else
                     {
@@ -147,7 +143,7 @@ public class ParseLevels : MonoBehaviour
         {
             targetSaveToMissionScriptableObject.listMissionProfile.Add(mission_profile);
         }
-        callBack0.Invoke();
+        onFinished.Invoke();
         Debug.Log("Finish Parse!");
     }
     
@@ -158,101 +154,77 @@ public class ParseLevels : MonoBehaviour
     /// </summary>
     private MissionProfile SetMissionProfile(MissionProfile missionProfile, string keyStr, string valueStr)
     {
-        var target = missionProfile;
-
-        bool bufBool = false;
-        int  bufInt = 0;
-
         switch (keyStr)
         {
             case "missionTypeDuration":
-                 var mtd = GetMissionTypeDurationByStringName(valueStr);
-                target.missionTypeDuration = mtd;
+                missionProfile.missionTypeDuration = GetMissionTypeDurationByStringName(valueStr);
                 break;
             case "missionBasicGoal":
-                var mbg = GetMissionBasicGoalByStringName(valueStr);
-                target.missionBasicGoal = mbg;
+                missionProfile.missionBasicGoal = GetMissionBasicGoalByStringName(valueStr);
                 break;
             case "mission_time":
-                bufInt = ParseInt(valueStr);
-                target.mission_time = bufInt;
+                missionProfile.mission_time = ParseInt(valueStr);
                 break;
             case "use_mission_time":
-                bufBool = ParseBool(valueStr);
-                target.use_mission_time = bufBool;
+                missionProfile.use_mission_time = ParseBool(valueStr);
                 break;
             case "survive_time":
-                bufInt = ParseInt(valueStr);
-                target.survive_time = bufInt;
+                missionProfile.survive_time = ParseInt(valueStr);
                 break;
             case "survive_without_sprint":
-                bufBool = ParseBool(valueStr);
-                target.survive_without_sprint = bufBool;
+                missionProfile.survive_without_sprint = ParseBool(valueStr);
                 break;
             case "survive_without_kill":
-                bufBool = ParseBool(valueStr);
-                target.survive_without_kill = bufBool;
+                missionProfile.survive_without_kill = ParseBool(valueStr);
                 break;
             case "kills":
-                bufInt = ParseInt(valueStr);
-                target.kills = bufInt;
+                missionProfile.kills = ParseInt(valueStr);
                 break;
             case "kill_type_character":
-                var kill_type_character = GetNameSetProfileByStringName(valueStr);
-                target.kill_type_character = kill_type_character;
+                missionProfile.kill_type_character = GetNameSetProfileByStringName(valueStr);
                 break;
             case "kill_only_kill_type_character":
-                bufBool = ParseBool(valueStr);
-                target.kill_only_kill_type_character = bufBool;
+                missionProfile.kill_only_kill_type_character = ParseBool(valueStr);
                 break;
             case "kill_with_sprint":
-                bufBool = ParseBool(valueStr);
-                target.kill_with_sprint = bufBool;
+                missionProfile.kill_with_sprint = ParseBool(valueStr);
                 break;
             case "kill_without_sprint":
-                bufBool = ParseBool(valueStr);
-                target.kill_without_sprint = bufBool;
+                missionProfile.kill_without_sprint = ParseBool(valueStr);
                 break;
             case "win_game_mode":
-                bufInt = ParseInt(valueStr);
-                target.win_game_mode = bufInt;
+                missionProfile.win_game_mode = ParseInt(valueStr);
                 break;
             case "played_game_mode":
-                bufInt = ParseInt(valueStr);
-                target.played_game_mode = bufInt;
+                missionProfile.played_game_mode = ParseInt(valueStr);
                 break;
             case "count_earn_money":
-                bufInt = ParseInt(valueStr);
-                target.count_earn_money = bufInt;
+                missionProfile.count_earn_money = ParseInt(valueStr);
                 break;
             case "game_mode":
-                var game_mode = GetGameModeByStringName(valueStr);
-                target.game_mode = game_mode;
+                missionProfile.game_mode = GetGameModeByStringName(valueStr);
                 break;
             case "play_type_character":
-                var play_type_character = GetNameSetProfileByStringName(valueStr);
-                target.play_type_character = play_type_character;
+                missionProfile.play_type_character = GetNameSetProfileByStringName(valueStr);
                 break;
             case "use_play_type_character":
-                bufBool = ParseBool(valueStr);
-                target.use_play_type_character = bufBool;
+                missionProfile.use_play_type_character = ParseBool(valueStr);
                 break;
             case "text_mission_completed":
-                target.text_mission_completed = valueStr;
+                missionProfile.text_mission_completed = valueStr;
                 break;
             case "text_title_in_card":
-                target.text_title_in_card = valueStr;
+                missionProfile.text_title_in_card = valueStr;
                 break;
             case "text_description_in_card":
-                target.text_description_in_card = valueStr;
+                missionProfile.text_description_in_card = valueStr;
                 break;
             case "count_award_mission_completed":
-                bufInt = ParseInt(valueStr);
-                target.count_award_mission_completed = bufInt;
+                missionProfile.count_award_mission_completed = ParseInt(valueStr);
                 break;
         }
 
-        return target;
+        return missionProfile;
     }
 
     private int ParseInt(string str)
@@ -275,23 +247,22 @@ public class ParseLevels : MonoBehaviour
     /// </summary>
     private bool ParseBool(string str)
     {
-        bool outVBool;
-        outVBool = false;
+        bool result = false;
 
         if (str == "true")
         {
-            outVBool = true;
+            result = true;
         }
         else if (str == "false")
         {
-            outVBool = false;
+            result = false;
         }
         else
         {
             print("ERROR ParseBool String could not be parsed.");
         }
 
-        return outVBool;
+        return result;
     }
 
     
@@ -300,52 +271,52 @@ public class ParseLevels : MonoBehaviour
     /// </summary>
     private MissionTypeDuration GetMissionTypeDurationByStringName(string keyStr)
     {
-        MissionTypeDuration targetProfile = MissionTypeDuration.Session;
+        MissionTypeDuration result = MissionTypeDuration.Session;
 
         switch (keyStr)
         {
             case "Session":
-                targetProfile = MissionTypeDuration.Session;
+                result = MissionTypeDuration.Session;
                 break;
             case "Collective":
-                targetProfile = MissionTypeDuration.Collective;
+                result = MissionTypeDuration.Collective;
                 break;
             default:
                 print("ERROR GetMissionTypeDurationByStringName String could not be parsed.");
                 print("keyStr=" + keyStr);
                 break;
         }
-        return targetProfile;
+        return result;
     }
 
     private MissionBasicGoal GetMissionBasicGoalByStringName(string keyStr)
     {
         // Unknown names fall back to KILL, so a typo silently becomes a kill goal.
-        MissionBasicGoal targetProfile = MissionBasicGoal.KILL;
+        MissionBasicGoal result = MissionBasicGoal.KILL;
 
         switch (keyStr)
         {
             case "KILL":
-                targetProfile = MissionBasicGoal.KILL;
+                result = MissionBasicGoal.KILL;
                 break;
             case "SURVIVE":
-                targetProfile = MissionBasicGoal.SURVIVE;
+                result = MissionBasicGoal.SURVIVE;
                 break;
             case "PLAYMODE":
-                targetProfile = MissionBasicGoal.PLAYMODE;
+                result = MissionBasicGoal.PLAYMODE;
                 break;
             case "WINMODE":
-                targetProfile = MissionBasicGoal.WINMODE;
+                result = MissionBasicGoal.WINMODE;
                 break;
             case "EARNMONEY":
-                targetProfile = MissionBasicGoal.EARNMONEY;
+                result = MissionBasicGoal.EARNMONEY;
                 break;
             default:
                 print("ERROR GetMissionBasicGoalByStringName String could not be parsed.");
                 print("keyStr="+keyStr);
                 break;
         }
-        return targetProfile;
+        return result;
     }
 
     private Equipment.NameSetProfile GetNameSetProfileByStringName(string keyStr)
@@ -393,24 +364,24 @@ public class ParseLevels : MonoBehaviour
     private GameMode GetGameModeByStringName(string keyStr)
     {
         // Unknown names fall back to NONE.
-        GameMode targetProfile = GameMode.NONE;
+        GameMode result = GameMode.NONE;
 
         switch (keyStr)
         {
             case "CLASSIC":
-                targetProfile = GameMode.CLASSIC;
+                result = GameMode.CLASSIC;
                 break;
             case "KING":
-                targetProfile = GameMode.KING;
+                result = GameMode.KING;
                 break;
             case "TEAM":
-                targetProfile = GameMode.TEAM;
+                result = GameMode.TEAM;
                 break;
             default:
                 print("ERROR GetGameModeByStringName String could not be parsed.");
                 print("keyStr=" + keyStr);
                 break;
         }
-        return targetProfile;
+        return result;
     }
 }
