@@ -66,8 +66,8 @@ public class MissionController : MonoBehaviour
     {
         List<MissionProfile> list = new List<MissionProfile>();
 
-        List<int> listTemp = new List<int>();
-        Dictionary<MissionBasicGoal, int> dictionary = new Dictionary<MissionBasicGoal, int>();
+        List<int> takenIndices = new List<int>();
+        Dictionary<MissionBasicGoal, int> goalCounts = new Dictionary<MissionBasicGoal, int>();
 
         for (int k = 0; k < config_Random_Award_List.Count; k++)
         {
@@ -79,25 +79,25 @@ public class MissionController : MonoBehaviour
 
                 // Positions taken in earlier tiers are refused in later tiers too, while this tier
                 // still has a position that is not taken.
-                if (listTemp.Contains(index) && listTemp.FindAll(i => i < listAward.Count).Count < listAward.Count) continue;
+                if (takenIndices.Contains(index) && takenIndices.FindAll(i => i < listAward.Count).Count < listAward.Count) continue;
 
                 MissionProfile missionProfile = listAward[index];
 
-                if (dictionary.ContainsKey(missionProfile.missionBasicGoal))
+                if (goalCounts.ContainsKey(missionProfile.missionBasicGoal))
                 {
-                    dictionary[missionProfile.missionBasicGoal]++;
+                    goalCounts[missionProfile.missionBasicGoal]++;
                 }
                 else
                 {
-                    dictionary.Add(missionProfile.missionBasicGoal, 1);
+                    goalCounts.Add(missionProfile.missionBasicGoal, 1);
                 }
 
                 // The goal is counted before this check, so a goal already taken twice is refused.
                 // At most two picks share a basic goal.
-                if (dictionary[missionProfile.missionBasicGoal] > 2) continue;
+                if (goalCounts[missionProfile.missionBasicGoal] > 2) continue;
 
                 list.Add(missionProfile);
-                listTemp.Add(index);
+                takenIndices.Add(index);
 
                 break;
             }
@@ -124,7 +124,7 @@ public class MissionController : MonoBehaviour
     private List<MissionStateData> GetNewListCurrentMissionStateData(int count)
     {
         List<MissionStateData> list = new List<MissionStateData>();
-        for (int i = 0, k = count; i < k; i++)
+        for (int i = 0; i < count; i++)
         {
             MissionStateData missionStateData = new MissionStateData();
             missionStateData.isCompleted = false;
@@ -214,8 +214,8 @@ public class MissionController : MonoBehaviour
     }
     public void GetCountMissionStates(out int countMissionCompleted, out int countMissionAll)
     {
-        List<MissionStateData> listTemp = listCurrentMissionStateData.FindAll(item => { bool temp = true; return item.isCompleted == temp; });
-        countMissionCompleted = listTemp.Count;
+        List<MissionStateData> completedStates = listCurrentMissionStateData.FindAll(item => item.isCompleted);
+        countMissionCompleted = completedStates.Count;
         countMissionAll = listCurrentMissionStateData.Count;
     }
     /// <summary>
@@ -348,7 +348,6 @@ public class MissionController : MonoBehaviour
     private void SaveSession(int i)
     {
         MissionProfile missionProfile = listCurrentMissionProfile[i];
-        MissionStateData missionStateData = listCurrentMissionStateData[i];
 
         switch (missionProfile.missionBasicGoal)
         {
@@ -572,7 +571,7 @@ public class MissionController : MonoBehaviour
     {
         if (!isInitialized) return;
 
-        int finishedParameters = 0, countFinishedParameters = 0;
+        int targetedParameters = 0, countFinishedParameters = 0;
         int countListCurrentMissionStateData = listCurrentMissionStateData.Count;
 
         for (int k = 0; k < countListCurrentMissionStateData; k++)
@@ -587,14 +586,14 @@ public class MissionController : MonoBehaviour
             MissionProfile missionProfileCounterSession = missionStateData.missionProfileCounterSession;
             MissionProfile missionProfileCounterGlobal = missionStateData.missionProfileCounterGlobal;
 
-            finishedParameters = 0;
+            targetedParameters = 0;
             countFinishedParameters = 0;
 
             //  СЧИТАЕМ КОЛИЧЕСТВО ИЗМЕНЯЕМЫХ ПАРАМЕТРОВ.
             //  Если время работы миссии истекло, какие-бы значения не были бы, они не учитываются !
             if (missionProfile.kills > 0)
             {
-                finishedParameters++;
+                targetedParameters++;
                 if (missionProfile.missionTypeDuration == MissionTypeDuration.WinOne)
                 {
                     if (missionProfileCounterSession.kills >= missionProfile.kills)
@@ -615,7 +614,7 @@ public class MissionController : MonoBehaviour
 
             if (missionProfile.survive_time > 0)
             {
-                finishedParameters++;
+                targetedParameters++;
                 if (missionProfile.missionTypeDuration == MissionTypeDuration.WinOne)
                 {
                     if (missionProfileCounterSession.survive_time >= missionProfile.survive_time) countFinishedParameters++;
@@ -628,7 +627,7 @@ public class MissionController : MonoBehaviour
 
             if (missionProfile.win_game_mode > 0)
             {
-                finishedParameters++;
+                targetedParameters++;
                 if (missionProfile.missionTypeDuration == MissionTypeDuration.WinOne)
                 {
                     if (missionProfileCounterSession.win_game_mode >= missionProfile.win_game_mode) countFinishedParameters++;
@@ -641,7 +640,7 @@ public class MissionController : MonoBehaviour
 
             if (missionProfile.played_game_mode > 0)
             {
-                finishedParameters++;
+                targetedParameters++;
                 if (missionProfile.missionTypeDuration == MissionTypeDuration.WinOne)
                 {
                     if (missionProfileCounterSession.played_game_mode >= missionProfile.played_game_mode) countFinishedParameters++;
@@ -654,7 +653,7 @@ public class MissionController : MonoBehaviour
 
             if (missionProfile.count_earn_money > 0)
             {
-                finishedParameters++;
+                targetedParameters++;
                 if (missionProfile.missionTypeDuration == MissionTypeDuration.WinOne)
                 {
                     if (missionProfileCounterSession.count_earn_money >= missionProfile.count_earn_money) countFinishedParameters++;
@@ -668,7 +667,7 @@ public class MissionController : MonoBehaviour
 
 
             // Also set false while any target is unmet, which is the normal result here.
-            missionStateData.isCompleted = finishedParameters == countFinishedParameters;
+            missionStateData.isCompleted = targetedParameters == countFinishedParameters;
 
             // Adds the award only on the pass where the mission turns complete.
             AddTotalAwardCount(missionProfile, missionStateData);
@@ -697,11 +696,11 @@ public class MissionController : MonoBehaviour
     /// <summary>
     /// Adds the mission's award to the saved total unless it is marked as collected.
     /// </summary>
-    public void AddTotalAwardCount(MissionProfile mpTask, MissionStateData missionStateData)
+    public void AddTotalAwardCount(MissionProfile missionProfile, MissionStateData missionStateData)
     {
         if (missionStateData.isCompleted && !missionStateData.isAwardCollected)
         {
-            Prefs.totalAwardCount += mpTask.count_award_mission_completed;
+            Prefs.totalAwardCount += missionProfile.count_award_mission_completed;
         }
     }
 }

@@ -61,18 +61,16 @@ public class MissionProfileLoadSaver
     {
         List<MissionProfile> list = new List<MissionProfile>();
 
+        int length = CPlayerPrefs.GetInt("listMissionProfile_Count", 0);
+        MissionProfileClass wrapper = null;
+        for (int i = 0; i < length; i++)
         {
-            int length = CPlayerPrefs.GetInt("listMissionProfile_Count", 0);
-            MissionProfileClass missionProfile = null;
-            for (int i = 0; i < length; i++)
+            string jsonListMissionProfile = CPlayerPrefs.GetString("listMissionProfile" + i, string.Empty);
+            if (!String.IsNullOrEmpty(jsonListMissionProfile))
             {
-                string jsonListMissionProfile = CPlayerPrefs.GetString("listMissionProfile" + i, string.Empty);
-                if (!String.IsNullOrEmpty(jsonListMissionProfile))
-                {
-                    missionProfile = new MissionProfileClass();
-                    JsonUtility.FromJsonOverwrite(jsonListMissionProfile, missionProfile);
-                    list.Add(missionProfile.missionProfile);
-                }
+                wrapper = new MissionProfileClass();
+                JsonUtility.FromJsonOverwrite(jsonListMissionProfile, wrapper);
+                list.Add(wrapper.missionProfile);
             }
         }
 

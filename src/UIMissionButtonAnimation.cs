@@ -29,12 +29,12 @@ public class UIMissionButtonAnimation : MonoBehaviour
 
 	public void CheckAndShowAnimateMissionButton ()
 	{
-		int c1,c2 = 0;
-		MissionController.Instance.GetCountMissionStates (out c1, out c2);
+		int completedCount, totalCount;
+		MissionController.Instance.GetCountMissionStates (out completedCount, out totalCount);
 
 		// In UiMissionPanel these counts are completed and total missions, so the button bounces
 		// until all are done.
-		if (c1 != c2)
+		if (completedCount != totalCount)
 		{
 			StartAnimateMissionButton ();
 		} 

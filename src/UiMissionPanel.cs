@@ -57,13 +57,13 @@ public class UiMissionPanel : MonoBehaviour
 		"I know you can do it!"
 	};
 
-	List<string> listCloudText2 = new List<string>()
+	List<string> listCollectCloudText = new List<string>()
 	{
 		"Collect your gems!",
 		"You forgot your gems!"
 	};
 
-	List<string> listCloudText3 = new List<string>()
+	List<string> listCongratsCloudText = new List<string>()
 	{
 		"Well done, missions complete!",
 		"You are a great warrior!",
@@ -73,7 +73,7 @@ public class UiMissionPanel : MonoBehaviour
 		"Today's missions accomplished!"
 	};
 
-	List<string> listSubTitleText1 = new List<string>()
+	List<string> listCompletedTitleWords = new List<string>()
 	{
 		"Congrats",
 		"Hurray",
@@ -82,7 +82,7 @@ public class UiMissionPanel : MonoBehaviour
 		"Come back"
 	};
 
-	List<string> listSubTitleText2 = new List<string>()
+	List<string> listMissionAdjectives = new List<string>()
 	{
 		"cool",
 		"challenging"
@@ -155,38 +155,38 @@ public class UiMissionPanel : MonoBehaviour
 
 	public void UpdateCards ()
 	{
-		{int countMissionAvailable = MissionController.Instance.listCurrentMissionStateData.Count;
+		int countMissionAvailable = MissionController.Instance.listCurrentMissionStateData.Count;
 
-			// Assumes at most three missions and at least three card panels. Cards without a
-			// mission are hidden.
-			for (int index = 0; index < 3; index++)
-			{
-				cardPanelsArray[index].cardPanelGO.SetActive (index < countMissionAvailable);
-			}
+		// Assumes at most three missions and at least three card panels. Cards without a
+		// mission are hidden.
+		for (int index = 0; index < 3; index++)
+		{
+			cardPanelsArray[index].cardPanelGO.SetActive (index < countMissionAvailable);
+		}
 
-			List<MissionProfile> listMissionProfile = MissionController.Instance.listCurrentMissionProfile;
-			List<MissionStateData> listMissionStateData = MissionController.Instance.listCurrentMissionStateData;
+		List<MissionProfile> listMissionProfile = MissionController.Instance.listCurrentMissionProfile;
+		List<MissionStateData> listMissionStateData = MissionController.Instance.listCurrentMissionStateData;
 
-			MissionStateData missionStateData;
-			MissionProfile missionProfile;
-			MissionProfile missionProfileCounter;
-			CardPanel cardPanel;
+		MissionStateData missionStateData;
+		MissionProfile missionProfile;
+		MissionProfile missionProfileCounter;
+		CardPanel cardPanel;
 
-			for (int index = 0; index < countMissionAvailable; index++)
-			{
-				missionProfile = listMissionProfile[index];
-				missionStateData = listMissionStateData[index];
+		for (int index = 0; index < countMissionAvailable; index++)
+		{
+			missionProfile = listMissionProfile[index];
+			missionStateData = listMissionStateData[index];
 
-				// The counter shows global progress against the profile target, for example 3
-				// kills of 10 reads "3/10".
-				missionProfileCounter = missionStateData.missionProfileCounterGlobal;
+			// The counter shows global progress against the profile target, for example 3
+			// kills of 10 reads "3/10".
+			missionProfileCounter = missionStateData.missionProfileCounterGlobal;
 
-				cardPanel = cardPanelsArray[index];
+			cardPanel = cardPanelsArray[index];
 
-				cardPanel.TitleText.text = missionProfile.text_title_in_card;
-				cardPanel.DescriptionText.text = missionProfile.text_description_in_card;
+			cardPanel.TitleText.text = missionProfile.text_title_in_card;
+			cardPanel.DescriptionText.text = missionProfile.text_description_in_card;
 
-				cardPanel.AwardCountText.text = missionProfile.count_award_mission_completed.ToString();
+			cardPanel.AwardCountText.text = missionProfile.count_award_mission_completed.ToString();
 
 			if (!missionStateData.isCompleted)
 			{
@@ -221,8 +221,6 @@ public class UiMissionPanel : MonoBehaviour
 
 		}
 
-		}
-
 		TotalAwardCountText.text = Prefs.totalAwardCount.ToString ();
 	}
 
@@ -254,9 +252,9 @@ public class UiMissionPanel : MonoBehaviour
 					} else if (complete == count)
 					{
 						if (Prefs.totalAwardCount != 0)
-							textForCloud = GetRandomCloudText2();
+							textForCloud = GetRandomCollectCloudText();
 						else
-							textForCloud = GetRandomCloudText3();
+							textForCloud = GetRandomCongratsCloudText();
 					}
 				}
 			} 
@@ -281,24 +279,24 @@ public class UiMissionPanel : MonoBehaviour
 		return listCloudText [UnityEngine.Random.Range (0, listCloudText.Count)];
 	}
 
-	private string GetRandomCloudText2()
+	private string GetRandomCollectCloudText()
 	{
-		return listCloudText2 [UnityEngine.Random.Range (0, listCloudText2.Count)];
+		return listCollectCloudText [UnityEngine.Random.Range (0, listCollectCloudText.Count)];
 	}
-	private string GetRandomCloudText3()
+	private string GetRandomCongratsCloudText()
 	{
-		return listCloudText3 [UnityEngine.Random.Range (0, listCloudText3.Count)];
+		return listCongratsCloudText [UnityEngine.Random.Range (0, listCongratsCloudText.Count)];
 	}
 
 	private string GetRandomTitleText(bool isAllMissionsCompleted)
 	{
-		string value = string.Empty;
+		string value;
 
 		if (isAllMissionsCompleted)
-			value = listSubTitleText1 [UnityEngine.Random.Range(0, 3)] + ", you have completed all missions for today! " 
-				+ listSubTitleText1 [UnityEngine.Random.Range(3, 5)] + " tomorrow for new ones!";
+			value = listCompletedTitleWords [UnityEngine.Random.Range(0, 3)] + ", you have completed all missions for today! " 
+				+ listCompletedTitleWords [UnityEngine.Random.Range(3, 5)] + " tomorrow for new ones!";
 		else
-			value = "New " + listSubTitleText2 [UnityEngine.Random.Range (0, listSubTitleText2.Count)] + " missions everyday!";
+			value = "New " + listMissionAdjectives [UnityEngine.Random.Range (0, listMissionAdjectives.Count)] + " missions everyday!";
 
 		return value;
 	}
@@ -351,7 +349,7 @@ public class UiMissionPanel : MonoBehaviour
 	{
 		string stringDate = Prefs.missionsLastDate;
 
-		System.DateTime newDate = System.DateTime.Now;
+		System.DateTime deadline = System.DateTime.Now;
 
 		System.DateTime dDate;
 		
@@ -359,13 +357,13 @@ public class UiMissionPanel : MonoBehaviour
 		{
 			// The deadline is one day after the stored missions date, and the remaining time is
 			// measured against UTC now.
-			newDate = System.Convert.ToDateTime (stringDate).AddDays (1);
+			deadline = System.Convert.ToDateTime (stringDate).AddDays (1);
 		} 
 
 
 				while (true) 
 		{
-			System.TimeSpan differenceTimeSpan = newDate.Subtract(System.DateTime.UtcNow);
+			System.TimeSpan differenceTimeSpan = deadline.Subtract(System.DateTime.UtcNow);
 			// Past the deadline the countdown stays at 00:00:00.
 			if (differenceTimeSpan < System.TimeSpan.Zero) differenceTimeSpan = System.TimeSpan.Zero;
 			
@@ -380,9 +378,7 @@ public class UiMissionPanel : MonoBehaviour
 			string sSeconds = differenceTimeSpan.Seconds.ToString();
 			sSeconds = differenceTimeSpan.Seconds < 10 ? "0" + sSeconds : sSeconds;
 			
-			string sTime = string.Format("{0}:{1}:{2}", sHours, sMinutes, sSeconds);
-
-			CountDownText.text = sTime;
+			CountDownText.text = string.Format("{0}:{1}:{2}", sHours, sMinutes, sSeconds);
 			
 			yield return new WaitForSeconds(1);
 		}
