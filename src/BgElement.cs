@@ -7,10 +7,10 @@ public class BgElement : MonoBehaviour
     public void Init(BgElementDataEntity bgede)
     {
         bgElementDataEntity = bgede;
-        SetSizeByPowerUpDataEntity();
+        SetSizeByDataEntity();
     }
 
-    public void SetSizeByPowerUpDataEntity()
+    public void SetSizeByDataEntity()
     {
         // Uniform scale equal to power on all axes; power 1 keeps the native size.
         transform.localScale = new Vector3(bgElementDataEntity.power, bgElementDataEntity.power, bgElementDataEntity.power);

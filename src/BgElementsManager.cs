@@ -74,8 +74,7 @@ public class BgElementsManager : MonoBehaviour
     private BgElementDataEntity GenerateBgElementDataEntity(Vector2 pos, BgElementDataEntity.BGELEMENTTYPE bgelementtype)
     {
         // Rounds to whole units, e.g. (3.6, -2.4) becomes (4, -2).
-        BgElementDataEntity bgede = new BgElementDataEntity(Mathf.Round(pos.x), Mathf.Round(pos.y), bgelementtype);
-        return bgede;
+        return new BgElementDataEntity(Mathf.Round(pos.x), Mathf.Round(pos.y), bgelementtype);
     }
 
     private BgElementDataEntity GetBgElementDataEntityByRandomType(Vector2 pos)

@@ -91,16 +91,16 @@ public class BorderBoxManager : MonoBehaviour
     {
         float borderWidth = borderLeftTransform.localScale.x;
         // Each strip is 2 x initialRadius long on local y, and its x width is kept.
-        float scale1 = 2 * initialRadius;
-        float scale2 = 1;
-        borderLeftTransform.localScale = new Vector3(borderWidth, scale1, scale2);
-        borderRightTransform.localScale = new Vector3(borderWidth, scale1, scale2);
-        borderUpTransform.localScale = new Vector3(borderWidth, scale1, scale2);
-        borderDownTransform.localScale = new Vector3(borderWidth, scale1, scale2);
+        float stripLength = 2 * initialRadius;
+        float stripDepth = 1;
+        borderLeftTransform.localScale = new Vector3(borderWidth, stripLength, stripDepth);
+        borderRightTransform.localScale = new Vector3(borderWidth, stripLength, stripDepth);
+        borderUpTransform.localScale = new Vector3(borderWidth, stripLength, stripDepth);
+        borderDownTransform.localScale = new Vector3(borderWidth, stripLength, stripDepth);
 
         // One texture repeat per strip width keeps the tiles square: radius 50 and width 4 give
         // length 100 and 25 repeats.
-        float tileMult = Mathf.Round(scale1 / borderWidth);
+        float tileMult = Mathf.Round(stripLength / borderWidth);
         Renderer renderer;
         // Renderer.material gives each strip its own material instance, so the tiling leaves the
         // shared asset unchanged.
@@ -115,11 +115,11 @@ public class BorderBoxManager : MonoBehaviour
 
         // Strips are offset by half their width: left and right shift down, up and down shift
         // right.
-        float Oy = borderWidth / 2;
-        borderLeftTransform.position = new Vector3(-initialRadius, -Oy, borderLeftTransform.position.z);
-        borderRightTransform.position = new Vector3(initialRadius, -Oy, borderRightTransform.position.z);
-        borderUpTransform.position = new Vector3(Oy, initialRadius, borderUpTransform.position.z);
-        borderDownTransform.position = new Vector3(Oy, -initialRadius, borderDownTransform.position.z);
+        float halfBorderWidth = borderWidth / 2;
+        borderLeftTransform.position = new Vector3(-initialRadius, -halfBorderWidth, borderLeftTransform.position.z);
+        borderRightTransform.position = new Vector3(initialRadius, -halfBorderWidth, borderRightTransform.position.z);
+        borderUpTransform.position = new Vector3(halfBorderWidth, initialRadius, borderUpTransform.position.z);
+        borderDownTransform.position = new Vector3(halfBorderWidth, -initialRadius, borderDownTransform.position.z);
 
         // Outer pieces sit half their x scale beyond the edge so their inner side meets it: radius
         // 50 and scale 20 put the centre at 60.

@@ -119,8 +119,7 @@ public class BorderManager : MonoBehaviour
         float R1 = R0 * r / r0;
         float s = R1 * s0 / R0;
 
-        float billywilly = s;
-        borderTransform.localScale = new Vector3(billywilly, billywilly, billywilly);
+        borderTransform.localScale = new Vector3(s, s, s);
     }
 
     float r0 = 500;

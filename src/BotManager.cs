@@ -180,7 +180,7 @@ public class BotManager : MonoBehaviour
     /// <summary>
     /// The living enemy nearest the player: in TEAM only the other side; null without a player.
     /// </summary>
-    public Rider GetLastNearsetEnemy()
+    public Rider GetNearestEnemy()
     {
         Rider player = PlayerManager.Instance.singleRider;
         if (player == null) return null;

@@ -45,8 +45,8 @@ public class Equipment : MonoBehaviour
         this.rider = rider;
         // weaponIndex must be a valid index into pikesList, or the indexer throws here, even
         // though SetCase would tolerate it.
-        Transform itemGO = pikesList[rider.riderDataEntity.setProfile.weaponIndex];
-        this.pike = itemGO.GetComponent<Pike>();
+        Transform pikeTransform = pikesList[rider.riderDataEntity.setProfile.weaponIndex];
+        this.pike = pikeTransform.GetComponent<Pike>();
         SetCases();
     }
 

@@ -82,7 +82,6 @@ public class RiderFactory : IFactory
         Rider riderScript = riderGo.AddComponent<Rider>();
         riderScript.riderScriptableObject = (RiderScriptableObject)Resources.Load("RiderData");
 
-        string nametext = "NameText";
         GameObject headGo = riderGo.transform.Find("Head").gameObject;
         // Only the head and the name label are moved to the spawn point. The rider root keeps the
         // prefab's position.
@@ -102,7 +101,7 @@ public class RiderFactory : IFactory
         rigidbody2D_head.isKinematic = true;
 
 
-        Transform nameTransform = riderGo.transform.Find(nametext);
+        Transform nameTransform = riderGo.transform.Find("NameText");
         nameTransform.position = riderDataEntity.position;
         TextMesh nameTextMesh = nameTransform.GetComponent<TextMesh>();
         nameTextMesh.text = riderDataEntity.name;
@@ -147,7 +146,7 @@ public class RiderFactory : IFactory
 
         // Only bots get the AI child, a radius-9 trigger. For other riders headScript.baseAI stays
         // unset.
-        if (riderDataEntity.riderType.Equals(BaseRiderType.BOT_PLAYER_RIDER))
+        if (riderDataEntity.riderType == BaseRiderType.BOT_PLAYER_RIDER)
         {
             GameObject aiGo = new GameObject();
             aiGo.name = "AI";

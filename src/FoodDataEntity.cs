@@ -53,7 +53,7 @@ public class FoodDataEntity : IDataEntity
 
         int basicFoodLevel = 5;
 
-        float difference = (basicMaxPower - basicMinPower) / basicFoodLevel;
+        float powerStep = (basicMaxPower - basicMinPower) / basicFoodLevel;
 
         switch (foodDataEntity.foodtype)
         {
@@ -65,25 +65,25 @@ public class FoodDataEntity : IDataEntity
                 break;
             case FOODTYPE.small:
                 {
-                    foodDataEntity.power = basicMinPower + 1 * difference;
+                    foodDataEntity.power = basicMinPower + 1 * powerStep;
                     foodDataEntity.value = 2 * 4;
                 }
                 break;
             case FOODTYPE.normal:
                 {
-                    foodDataEntity.power = basicMinPower + 2 * difference;
+                    foodDataEntity.power = basicMinPower + 2 * powerStep;
                     foodDataEntity.value = 3 * 4;
                 }
                 break;
             case FOODTYPE.big:
                 {
-                    foodDataEntity.power = basicMinPower + 3 * difference;
+                    foodDataEntity.power = basicMinPower + 3 * powerStep;
                     foodDataEntity.value = 4 * 4;
                 }
                 break;
             case FOODTYPE.very_big:
                 {
-                    foodDataEntity.power = basicMinPower + 4 * difference;
+                    foodDataEntity.power = basicMinPower + 4 * powerStep;
                     foodDataEntity.value = 5 * 4;
                 }
                 break;

@@ -135,16 +135,14 @@ public class Head : MonoBehaviour
         }
     }
     
-    private void OnTriggerEnter2D(Collider2D obj)
+    private void OnTriggerEnter2D(Collider2D other)
     {
-        OnEnter(obj.transform);
+        OnEnter(other.transform);
     }
 
-    private void OnEnter(Transform obj)
+    private void OnEnter(Transform other)
     {
-        if (obj == null
-            || obj.transform == null
-        )
+        if (other == null)
         {
             return;
         }
@@ -155,19 +153,19 @@ public class Head : MonoBehaviour
             return;
         }
         
-        var riderTemp = obj.transform.GetComponentInParent<Rider>();
+        var otherRider = other.GetComponentInParent<Rider>();
 
         // Hits from AI-tagged colliders and from ghost or dying riders are ignored.
-        if (riderTemp == null || riderTemp.dieing || obj.transform.CompareTag("AI") || riderTemp.isGhost)
+        if (otherRider == null || otherRider.dieing || other.CompareTag("AI") || otherRider.isGhost)
         {
             return;
         }
 
         // Enter in pike
-        if (rider != riderTemp && obj.transform.CompareTag("Pike"))
+        if (rider != otherRider && other.CompareTag("Pike"))
         {
             // In team mode, teammates cannot kill each other.
-            if (AllGameSceneManager.CurrentMode == GameMode.TEAM && rider.riderDataEntity.riderTeamId == riderTemp.riderDataEntity.riderTeamId)
+            if (AllGameSceneManager.CurrentMode == GameMode.TEAM && rider.riderDataEntity.riderTeamId == otherRider.riderDataEntity.riderTeamId)
             {
                 return;
             }
@@ -175,11 +173,11 @@ public class Head : MonoBehaviour
             // The player's killer is named, unless the game-over screen is already open.
             if (!UiGameOver.Instance.IsOpen && rider.riderDataEntity.riderType.Equals(BaseRiderType.ENEMY_PLAYER_RIDER))
             {
-                UiGameOver.EnemyKilledYouString = riderTemp.riderDataEntity.name;
+                UiGameOver.EnemyKilledYouString = otherRider.riderDataEntity.name;
             }
 
             // The kill is credited to the killer before this rider dies.
-            AddKillsAndUpdateForRider(riderTemp);
+            AddKillsAndUpdateForRider(otherRider);
             Die(false);
         }
     }
@@ -202,18 +200,18 @@ public class Head : MonoBehaviour
         }
     }
 
-    private void AddKillsAndUpdateForRider(Rider riderOther)
+    private void AddKillsAndUpdateForRider(Rider killer)
     {
-        if (riderOther != null)
+        if (killer != null)
         {
-            riderOther.kills++;
+            killer.kills++;
 
             // Counters kill and killed characters
-            CounterManager.Instance.UpdateKills(riderOther);
-            CounterManager.Instance.UpdateKilledCharacters(rider, riderOther);
+            CounterManager.Instance.UpdateKills(killer);
+            CounterManager.Instance.UpdateKilledCharacters(rider, killer);
 
             // The killer's pike flashes, and a running flash restarts instead of stacking.
-            riderOther.Head.StartCoroutine_IBlinkPikeSpriteRenderer();
+            killer.Head.StartCoroutine_IBlinkPikeSpriteRenderer();
         }
     }
 

@@ -8,11 +8,11 @@ public static class MathUtils
 
     #region Angle
 
-    public static bool IsIn90Gradus(GameObject head_g, GameObject food_g)
+    public static bool IsIn90Gradus(GameObject currentObject, GameObject targetObject)
     {
-        Vector2 current = new Vector2(head_g.transform.position.x, head_g.transform.position.y);
-        Vector2 target = new Vector2(food_g.transform.position.x, food_g.transform.position.y);
-        return Vector2.Angle(head_g.transform.up, target - current) <= angle;
+        Vector2 current = new Vector2(currentObject.transform.position.x, currentObject.transform.position.y);
+        Vector2 target = new Vector2(targetObject.transform.position.x, targetObject.transform.position.y);
+        return Vector2.Angle(currentObject.transform.up, target - current) <= angle;
     }
     public static bool IsIn90Gradus(Transform current, Vector3 target)
     {
@@ -31,17 +31,17 @@ public static class MathUtils
     {
         // The box is shrunk by 4 on every side, so a radius of 50 accepts coordinates strictly
         // between -46 and 46.
-        float radius2 = radius - 4;
-        return point.x > -radius2 && point.x < radius2 && point.y < radius2 && point.y > -radius2;
+        float innerRadius = radius - 4;
+        return point.x > -innerRadius && point.x < innerRadius && point.y < innerRadius && point.y > -innerRadius;
     }
-    public static bool PointInsideBox0(Vector2 point, float radius)
+    public static bool PointInsideFullBox(Vector2 point, float radius)
     {
         return point.x > -radius && point.x < radius && point.y < radius && point.y > -radius;
     }
     public static Vector2 GetRandomPositionInsideBoxByRadius(float radius)
     {
         // The point is uniform over a square, not a circle.
-        return new Vector2(UnityEngine.Random.Range(-radius, radius), UnityEngine.Random.Range((-radius), (radius)));
+        return new Vector2(UnityEngine.Random.Range(-radius, radius), UnityEngine.Random.Range(-radius, radius));
     }
 
     /// <summary>
@@ -109,7 +109,6 @@ public static class MathUtils
     /// </summary>
     public static Vector2 PosAvailableToSpawnSingle(bool isPlayer)
     {
-        Vector3 pos = Vector3.zero;
         float radius;
         if (isPlayer)
         {
@@ -174,7 +173,6 @@ public static class MathUtils
     /// </summary>
     public static Vector2 PosAvailableToSpawnNotNearThePlayer()
     {
-        Vector3 pos = Vector3.zero;
         float radius;
         radius = BorderBoxManager.Instance.Radius > BotManager.Instance.Radius ? BotManager.Instance.Radius : BorderBoxManager.Instance.Radius;
 

@@ -73,14 +73,12 @@ public class PowerUpManager : MonoBehaviour
     /// </summary>
     public void GenerateIfNeed()
     {
-        bool addition = false;
         counterAdditionPlayer_PowerUp++;
         counterAdditionPlayer_Coin++;
         counterAdditionPlayer_Diamond++;
         if (counterAdditionPlayerDivider_PowerUp > 0 && counterAdditionPlayer_PowerUp % counterAdditionPlayerDivider_PowerUp == 0)
         {
             counterAdditionPlayer_PowerUp = 0;
-            addition = true;
             // The integer Random.Range excludes its upper bound, so (0, 3) only yields power-up
             // types, never a coin or a diamond.
             GenerateAndSpawnByType(amountAddition_PowerUp, GetRandomType(0, 3));
@@ -88,23 +86,19 @@ public class PowerUpManager : MonoBehaviour
         if (counterAdditionPlayerDivider_Coin > 0 && counterAdditionPlayer_Coin % counterAdditionPlayerDivider_Coin == 0)
         {
             counterAdditionPlayer_Coin = 0;
-            addition = true;
             GenerateAndSpawnByType(amountAddition_Coin, PowerUpDataEntity.POWERUPTYPE.COIN);
         }
         if (counterAdditionPlayerDivider_Diamond > 0 && counterAdditionPlayer_Diamond % counterAdditionPlayerDivider_Diamond == 0)
         {
             counterAdditionPlayer_Diamond = 0;
-            addition = true;
             GenerateAndSpawnByType(amountAddition_Diamond, PowerUpDataEntity.POWERUPTYPE.DIAMOND);
         }
     }
     PowerUpDataEntity GeneratePowerUpDataEntity(Vector2 pos, PowerUpDataEntity.POWERUPTYPE powerup)
     {
         // Coordinates are rounded to two decimals, so 3.14159 becomes 3.14.
-        PowerUpDataEntity powerUp = new PowerUpDataEntity((float)Math.Round(pos.x, 2),
+        return new PowerUpDataEntity((float)Math.Round(pos.x, 2),
              (float)Math.Round(pos.y, 2), powerup);
-
-        return powerUp;
     }
     private PowerUpDataEntity.POWERUPTYPE GetRandomType(int min, int max)
     {
@@ -191,10 +185,10 @@ public class PowerUpManager : MonoBehaviour
     }
     void Spawn(PowerUpDataEntity powerUpDataEntity)
     {
-        GameObject firstPowerUpGo = Factory.powerUpDeveloper.Create(powerUpDataEntity);
-        firstPowerUpGo.transform.parent = transform;
-        PowerUp powerUpScript = firstPowerUpGo.GetComponent<PowerUp>();
-        SetSprite(firstPowerUpGo, powerUpDataEntity);
+        GameObject powerUpGo = Factory.powerUpDeveloper.Create(powerUpDataEntity);
+        powerUpGo.transform.parent = transform;
+        PowerUp powerUpScript = powerUpGo.GetComponent<PowerUp>();
+        SetSprite(powerUpGo, powerUpDataEntity);
         // Dictionary.Add throws on a repeated key, so every entity id must be unique among the
         // live items.
         dictionarySingleGamePowerUp.Add(powerUpDataEntity.id, powerUpScript);
@@ -227,14 +221,14 @@ public class PowerUpManager : MonoBehaviour
     void SetSprite(GameObject powerUpGO, PowerUpDataEntity powerUpDataEntity)
     {
         // PowerUpSprites needs at least 3 entries and DiamondsAndCoinsSprites at least 2.
-        SpriteRenderer sp = powerUpGO.GetComponentInChildren<SpriteRenderer>();
+        SpriteRenderer spriteRenderer = powerUpGO.GetComponentInChildren<SpriteRenderer>();
         switch (powerUpDataEntity.powerup)
         {
-            case PowerUpDataEntity.POWERUPTYPE.DOUBLE_GROW: sp.sprite = config2.PowerUpSprites[0]; break;
-            case PowerUpDataEntity.POWERUPTYPE.START_BIGGER: sp.sprite = config2.PowerUpSprites[1]; break;
-            case PowerUpDataEntity.POWERUPTYPE.EXTRA_MAGNET: sp.sprite = config2.PowerUpSprites[2]; break;
-            case PowerUpDataEntity.POWERUPTYPE.COIN: sp.sprite = config2.DiamondsAndCoinsSprites[0]; break;
-            case PowerUpDataEntity.POWERUPTYPE.DIAMOND: sp.sprite = config2.DiamondsAndCoinsSprites[1]; break;
+            case PowerUpDataEntity.POWERUPTYPE.DOUBLE_GROW: spriteRenderer.sprite = config2.PowerUpSprites[0]; break;
+            case PowerUpDataEntity.POWERUPTYPE.START_BIGGER: spriteRenderer.sprite = config2.PowerUpSprites[1]; break;
+            case PowerUpDataEntity.POWERUPTYPE.EXTRA_MAGNET: spriteRenderer.sprite = config2.PowerUpSprites[2]; break;
+            case PowerUpDataEntity.POWERUPTYPE.COIN: spriteRenderer.sprite = config2.DiamondsAndCoinsSprites[0]; break;
+            case PowerUpDataEntity.POWERUPTYPE.DIAMOND: spriteRenderer.sprite = config2.DiamondsAndCoinsSprites[1]; break;
         }
     }
 

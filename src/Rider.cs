@@ -28,8 +28,8 @@ public class Rider : MonoBehaviour
     public Transform NameTextTr;
     public TextMesh NameTextTextMesh;
 
-    private const float locDeltaTime = 0.04f;
-    private const float locMaxTime = 0.5f;
+    private const float trailTimeStep = 0.04f;
+    private const float trailMaxTime = 0.5f;
 
     private bool stateStartBigger;
     private bool stateDoubleGrow;
@@ -75,7 +75,7 @@ public class Rider : MonoBehaviour
         }
     }
 
-    public void InitBySnakeScriptableObject()
+    public void InitByRiderScriptableObject()
     {
         speed = riderScriptableObject.speed;
         rotatingSpeed = riderScriptableObject.rotatingSpeed;
@@ -89,20 +89,20 @@ public class Rider : MonoBehaviour
         startPoints_StartBigger_PowerUp = riderScriptableObject.startPoints_StartBigger_PowerUp + riderScriptableObject.startingPoints;
     }
 
-    public void Init(RiderDataEntity sde)
+    public void Init(RiderDataEntity dataEntity)
     {
-        InitBySnakeScriptableObject();
+        InitByRiderScriptableObject();
 
-        riderDataEntity = sde;
+        riderDataEntity = dataEntity;
 
-        Head.tr.position = new Vector3(sde.position.x, sde.position.y, -10);
-        NameTextTr.position = new Vector3(sde.position.x, sde.position.y + 3, -10);
+        Head.tr.position = new Vector3(dataEntity.position.x, dataEntity.position.y, -10);
+        NameTextTr.position = new Vector3(dataEntity.position.x, dataEntity.position.y + 3, -10);
     }
 
-    public void UpdateInputData(InputDataEntity ide)
+    public void UpdateInputData(InputDataEntity inputDataEntity)
     {
-        Head.Rotate(ide.axis);
-        jump = ide.jump;
+        Head.Rotate(inputDataEntity.axis);
+        jump = inputDataEntity.jump;
     }
 
     public void UpdateUserGameData(UserGameData userGameData)
@@ -127,8 +127,8 @@ public class Rider : MonoBehaviour
         // The pike length is set from the current score when the rider is created.
         equipment.pike.SetLenght(GetScore());
 
-        CircleCollider2D cr2D = riderPump.GetComponent<CircleCollider2D>();
-        cr2D.radius = riderScriptableObject.startRadiusFoodEating;
+        CircleCollider2D pumpCollider = riderPump.GetComponent<CircleCollider2D>();
+        pumpCollider.radius = riderScriptableObject.startRadiusFoodEating;
 
         Head.tr.up = riderDataEntity.direction;
 
@@ -141,12 +141,12 @@ public class Rider : MonoBehaviour
         {
             // The player ticks every 0.1 s instead of every 1 s. The amounts are scaled by the
             // same 0.1 ratio, so the meter still refills in the same total time.
-            float tempRecTime = singleRiderSprintDelayTime;
-            float lastValue = tempRecTime * amountOneValueRecovery / sprintDelayTime;
-            float newValue = tempRecTime * amountOneValueSpend / sprintDelayTime;
-            sprintDelayTime = tempRecTime;
-            amountOneValueRecovery = lastValue;
-            amountOneValueSpend = newValue;
+            float playerDelay = singleRiderSprintDelayTime;
+            float recoveryPerTick = playerDelay * amountOneValueRecovery / sprintDelayTime;
+            float spendPerTick = playerDelay * amountOneValueSpend / sprintDelayTime;
+            sprintDelayTime = playerDelay;
+            amountOneValueRecovery = recoveryPerTick;
+            amountOneValueSpend = spendPerTick;
         }
     }
 
@@ -204,18 +204,18 @@ public class Rider : MonoBehaviour
 
     public void AddPoints(int val)
     {        
-        int newScore = points;
+        int newPoints = points;
 
         if (stateDoubleGrow)
         {
-            newScore += 2 * val;
+            newPoints += 2 * val;
         }
         else
         {
-            newScore += val;
+            newPoints += val;
         }
 
-        SetPoints(newScore);
+        SetPoints(newPoints);
     }
 
     public void MinusPoints(int val)
@@ -276,7 +276,7 @@ public class Rider : MonoBehaviour
         {
             if (Head.trailRenderer.time > 0)
             {
-                Head.trailRenderer.time -= locDeltaTime;
+                Head.trailRenderer.time -= trailTimeStep;
                 if (Head.trailRenderer.time < 0)
                 {
                     Head.trailRenderer.time = 0;
@@ -285,9 +285,9 @@ public class Rider : MonoBehaviour
         }
         else
         {
-            if (Head.trailRenderer.time < locMaxTime)
+            if (Head.trailRenderer.time < trailMaxTime)
             {
-                Head.trailRenderer.time += locDeltaTime;
+                Head.trailRenderer.time += trailTimeStep;
             }
         }
     }
@@ -368,9 +368,7 @@ public class Rider : MonoBehaviour
 
     public void ApplyPowerUp(PowerUpDataEntity powerUpDataEntity)
     {
-        PowerUpDataEntity.POWERUPTYPE powerupType = powerUpDataEntity.powerup;
-
-        switch (powerupType)
+        switch (powerUpDataEntity.powerup)
         {
             // Start Bigger
             case PowerUpDataEntity.POWERUPTYPE.START_BIGGER: userPowerUpData.startBigger += powerUpDataEntity.value; break;

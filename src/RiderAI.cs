@@ -103,8 +103,8 @@ public class RiderAI : MonoBehaviour
     /// <summary>
     /// Each new target restarts the chase timer at its full length, even in the middle of a phase.
     /// </summary>
-    public void SetTargetRider(Rider loc_targetRider, bool state = true) {
-        targetRider = loc_targetRider;
+    public void SetTargetRider(Rider newTargetRider, bool state = true) {
+        targetRider = newTargetRider;
         chaseTargetRiderState = state;
         leftTimeToDoChaseTargetRider = botProfile.INIT_TIME_TODO_CHASE_TARGET_RIDER;
     }
@@ -192,12 +192,12 @@ public class RiderAI : MonoBehaviour
                 // if it was skipped.
                 waitTime = Random.Range(1f, 9f);
                 direction = Random.insideUnitSphere * 180f;
-                float mouseAngle = Vector3.Angle(previousDir, direction);
+                float turnAngle = Vector3.Angle(previousDir, direction);
                 // A turn of more than 100° is softened by rotating 40 to 60° around the previous
                 // direction, so the bot avoids sharp U-turns.
-                if (mouseAngle > 100) {
-                    Vector3 axis = RotatePointAroundPivot(direction, previousDir, new Vector3(0, 0, Random.Range(40f, 60f)));
-                    direction = new Vector2(axis.x, axis.y);
+                if (turnAngle > 100) {
+                    Vector3 rotatedDirection = RotatePointAroundPivot(direction, previousDir, new Vector3(0, 0, Random.Range(40f, 60f)));
+                    direction = new Vector2(rotatedDirection.x, rotatedDirection.y);
                 }
             }
             yield return new WaitForSeconds(waitTime);
@@ -223,7 +223,7 @@ public class RiderAI : MonoBehaviour
         return BorderBoxManager.Instance.Radius - 15f;
     }
     private bool IsNearBorder() {
-        return MathUtils.PointInsideBox0(tr.position, GetBorderRadius()) == false;
+        return MathUtils.PointInsideFullBox(tr.position, GetBorderRadius()) == false;
     }
 
     private Vector3 CorrectionOfDirection(Vector3 dir) {
@@ -297,7 +297,7 @@ public class RiderAI : MonoBehaviour
         Transform trObj = collider2DObj.transform;
         // Food is only chased when it lies within the 90° check against this bot.
         if (trObj.CompareTag("Food") && MathUtils.IsIn90Gradus(trObj.gameObject, gameObject)) {
-            Chase(trObj.transform);
+            Chase(trObj);
         }
 
 
@@ -326,10 +326,10 @@ public class RiderAI : MonoBehaviour
     private void RealEscape(Transform obj) {
         previousDir = direction;
         direction = (tr.position - obj.position);
-        float mouseAngle = Vector3.Angle(previousDir, direction);
-        if (mouseAngle > 100) {
-            Vector3 axis = RotatePointAroundPivot(direction, previousDir, new Vector3(0, 0, Random.Range(40f, 60f)));
-            direction = new Vector2(axis.x, axis.y);
+        float turnAngle = Vector3.Angle(previousDir, direction);
+        if (turnAngle > 100) {
+            Vector3 rotatedDirection = RotatePointAroundPivot(direction, previousDir, new Vector3(0, 0, Random.Range(40f, 60f)));
+            direction = new Vector2(rotatedDirection.x, rotatedDirection.y);
         }
         sprint = Random.Range(0, botProfile.SPRINT_CHANCE_WHEN_ESCAPE) == 0;
     }
@@ -338,8 +338,8 @@ public class RiderAI : MonoBehaviour
         // This aims at the world origin, which this code treats as the arena centre. The random 40
         // to 60° rotation around the previous direction is always applied.
         direction = (Vector3.zero - tr.position);
-        Vector3 axis = RotatePointAroundPivot(direction, previousDir, new Vector3(0, 0, Random.Range(40f, 60f)));
-        direction = new Vector2(axis.x, axis.y);
+        Vector3 rotatedDirection = RotatePointAroundPivot(direction, previousDir, new Vector3(0, 0, Random.Range(40f, 60f)));
+        direction = new Vector2(rotatedDirection.x, rotatedDirection.y);
     }
 
     /// <summary>
@@ -352,17 +352,17 @@ public class RiderAI : MonoBehaviour
 
 
         if (doRandomRotating) {
-            int idxrandom = Random.value < 0.5f ? -1 : 1;
-            Vector3 vector3d = RotatePointAroundPivot(direction, previousDir, new Vector3(0, 0, idxrandom * (Random.Range (30f, 60f) )));
-            direction = new Vector2(vector3d.x, vector3d.y);
+            int randomSign = Random.value < 0.5f ? -1 : 1;
+            Vector3 rotatedDirection = RotatePointAroundPivot(direction, previousDir, new Vector3(0, 0, randomSign * (Random.Range (30f, 60f) )));
+            direction = new Vector2(rotatedDirection.x, rotatedDirection.y);
         }
 
 
-        float mouseAngle = Vector3.Angle(previousDir, direction);
-        if (mouseAngle > 100) {
-            int idxrandom = Random.value < 0.5f ? -1 : 1;
-            Vector3 axis = RotatePointAroundPivot(direction, previousDir, new Vector3(0, 0, idxrandom * Random.Range(40f, 60f)));
-            direction = new Vector2(axis.x, axis.y);
+        float turnAngle = Vector3.Angle(previousDir, direction);
+        if (turnAngle > 100) {
+            int randomSign = Random.value < 0.5f ? -1 : 1;
+            Vector3 rotatedDirection = RotatePointAroundPivot(direction, previousDir, new Vector3(0, 0, randomSign * Random.Range(40f, 60f)));
+            direction = new Vector2(rotatedDirection.x, rotatedDirection.y);
         }
     }
 
@@ -371,16 +371,16 @@ public class RiderAI : MonoBehaviour
     /// pivot.
     /// </summary>
     private Vector3 RotatePointAroundPivot(Vector3 point, Vector3 pivot, Vector3 angles) {
-        Vector3 vector3 = point - pivot;
-        vector3 = Quaternion.Euler(-angles) * vector3;
-        point = vector3 + pivot;
+        Vector3 offset = point - pivot;
+        offset = Quaternion.Euler(-angles) * offset;
+        point = offset + pivot;
         return point;
     }
 
 
     public void DebugDraw() {
         Debug.DrawLine(tr.position, tr.position + previousDir, Color.white);
-        Debug.DrawLine(tr.position, (Vector3)((Vector2)tr.position + direction), Color.red);
+        Debug.DrawLine(tr.position, (Vector2)tr.position + direction, Color.red);
     }
     public void DebugDraw_TargetRider() {
         if (targetRider != null && targetRider.Head != null && targetRider.dieing == false) {

@@ -9,16 +9,16 @@ public class RiderPump : MonoBehaviour
         tr = transform;
     }
 
-    private void OnTriggerEnter2D(Collider2D obj) {
-        OnEnter(obj);
+    private void OnTriggerEnter2D(Collider2D other) {
+        OnEnter(other);
     }
-    public void OnEnter(Collider2D obj) {
+    public void OnEnter(Collider2D other) {
         //Not eating while rider die
         if (UiGameOver.Instance.IsOpen)
             return;
 
-        if (obj.transform.CompareTag("Food")) {
-            Food food = obj.transform.GetComponentInParent<Food>();
+        if (other.transform.CompareTag("Food")) {
+            Food food = other.transform.GetComponentInParent<Food>();
             if (food == null)
                 return;
 
@@ -27,18 +27,17 @@ public class RiderPump : MonoBehaviour
             if (food.beingEat)
                 return;
 
-            if (MathUtils.IsIn90Gradus(rider.Head.gameObject, obj.gameObject))
+            if (MathUtils.IsIn90Gradus(rider.Head.gameObject, other.gameObject))
             {
                 food.beingEat = true;
-                obj.enabled = false;
+                other.enabled = false;
 
                 // The food value is rounded to whole points. For example, 2.5 becomes 2, because
                 // Mathf.RoundToInt rounds halves to even.
                 rider.AddPoints(Mathf.RoundToInt(food.foodDataEntity.value));
 
                 if (rider.equipment != null && rider.equipment.pike != null) {
-                    int score = rider.GetScore();
-                    rider.equipment.pike.SetLenght(score);
+                    rider.equipment.pike.SetLenght(rider.GetScore());
                 }
 
                 FoodManager.Instance.Remove(rider.Head.transform, food);

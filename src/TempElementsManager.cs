@@ -36,9 +36,9 @@ public class TempElementsManager : MonoBehaviour
         // Clears marks left from before and restarts the sweep, because Unity stops coroutines
         // when the object is disabled.
         RemoveAll();
-        StartCoroutine_IBlinkPikeSpriteRenderer();
+        StartCoroutine_IRemoveMissingElements();
     }
-    public void StartCoroutine_IBlinkPikeSpriteRenderer()
+    public void StartCoroutine_IRemoveMissingElements()
     {
         // Stops the earlier sweep first so that two loops never run at the same time.
         if (coroutineIRemoveMissingElements != null)
@@ -63,11 +63,9 @@ public class TempElementsManager : MonoBehaviour
     }
     public void RemoveAll()
     {
-        GameObject go;
         for (int i = 0; i < listGameObjects.Count; i++)
         {
-            go = listGameObjects[i];
-            Destroy(go);
+            Destroy(listGameObjects[i]);
         }
         listGameObjects.Clear();
     }

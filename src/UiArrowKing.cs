@@ -14,7 +14,7 @@ public class UiArrowKing : MonoBehaviour
     public bool isOn;
 
     IEnumerator coroutineIGetCurrentLeaderRider;
-    Rider rider;
+    Rider targetRider;
 
     #region UnityEvents:
     /// <summary>
@@ -44,8 +44,8 @@ public class UiArrowKing : MonoBehaviour
 
     void ShowArrow()
     {
-        anim.GetComponent<Animation>()["FadeArrow"].time = 0f;
-        anim.GetComponent<Animation>()["FadeArrow"].speed = 1f;
+        anim["FadeArrow"].time = 0f;
+        anim["FadeArrow"].speed = 1f;
         anim.Play("FadeArrow");
     }
 
@@ -65,9 +65,9 @@ public class UiArrowKing : MonoBehaviour
     {
         while (true)
         {
-            rider = BotManager.Instance.GetLastNearsetEnemy();
+            targetRider = BotManager.Instance.GetNearestEnemy();
 
-            if (rider != null)
+            if (targetRider != null)
             {
                 if (PlayerManager.Instance.singleRider != null)
                 {
@@ -97,20 +97,20 @@ public class UiArrowKing : MonoBehaviour
 
     void Update()
     {
-        if (rider != null && PlayerManager.Instance.singleRider != null)
+        if (targetRider != null && PlayerManager.Instance.singleRider != null)
         {
             // No arrow when the target is the player's own rider.
-            if (rider == PlayerManager.Instance.singleRider) return;
+            if (targetRider == PlayerManager.Instance.singleRider) return;
 
             // Converting to Vector2 drops z, so direction is measured in the XY plane.
-            Vector2 comprestVector = rider.Head.tr.position - PlayerManager.Instance.singleRider.Head.tr.position;
+            Vector2 toTarget = targetRider.Head.tr.position - PlayerManager.Instance.singleRider.Head.tr.position;
 
             // Vector2.Angle is unsigned (0 to 180), so the y comparison picks the side.
             // Subtracting 90 makes an enemy straight above give 0° and one straight right give
             // -90°.
-            float sign = (rider.Head.tr.position.y < PlayerManager.Instance.singleRider.Head.tr.position.y) ? -1.0f : 1.0f;
+            float sign = (targetRider.Head.tr.position.y < PlayerManager.Instance.singleRider.Head.tr.position.y) ? -1.0f : 1.0f;
 
-            Vector3 angle = new Vector3(0, 0, Vector2.Angle(Vector2.right, comprestVector) * sign - 90f);
+            Vector3 angle = new Vector3(0, 0, Vector2.Angle(Vector2.right, toTarget) * sign - 90f);
 
             arrowPivod.localRotation = Quaternion.Euler(angle);
         }

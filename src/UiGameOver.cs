@@ -61,9 +61,9 @@ public class UiGameOver : MonoBehaviour
     public GameObject PanelBonusPanelDefeatSmallGO;
     public Text BonusResult;
     private bool StateAllowGiveBonus;
-    private int PlayerDeadByNumber;
+    private int playerPlace;
     /// <summary>
-    /// Bonus by finishing place, indexed by PlayerDeadByNumber - 1. Place 1 earns 300 and place 5
+    /// Bonus by finishing place, indexed by playerPlace - 1. Place 1 earns 300 and place 5
     /// earns 25.
     /// </summary>
     private int[] bonusKingArray = new int[] { 300, 200, 100, 50, 25 };
@@ -151,7 +151,7 @@ public class UiGameOver : MonoBehaviour
         {
             StateAllowGiveBonus = true;
             // A player still alive at game over is first, so the bonus uses index 0.
-            PlayerDeadByNumber = 1;
+            playerPlace = 1;
 		}
 
 		StartCoroutine(IShowAdAndStartCoroutine_With_FadeIn(imAlive));
@@ -160,7 +160,7 @@ public class UiGameOver : MonoBehaviour
     /// <summary>
     /// Waits one second before choosing the next screen and possibly showing the ad.
     /// </summary>
-    System.Collections.IEnumerator IShowAdAndStartCoroutine_With_FadeIn(bool imAlive)
+    IEnumerator IShowAdAndStartCoroutine_With_FadeIn(bool imAlive)
     {
         yield return new WaitForSeconds(1f);
 
@@ -295,12 +295,11 @@ public class UiGameOver : MonoBehaviour
         // Steps of 5 out of 100 give 21 alpha values from 0 to 1, each held at least 0.01 s and
         // one frame. The fade therefore lasts at least 0.21 s.
         var countFrames = 100;
-        var t = 1f;
-        var delta = t / countFrames;
+        var delta = 1f / countFrames;
 
         for (var i = 0; i <= countFrames; i += 5)
         {
-            float f = (float)i / (float)countFrames;
+            float f = (float)i / countFrames;
             canvasGroup.alpha = f;
             yield return new WaitForSeconds(delta);
         }
@@ -390,12 +389,11 @@ public class UiGameOver : MonoBehaviour
         panel0.gameObject.SetActive(true);
 
         var countFrames = 100;
-        var t = 1f;
-        var delta = t / countFrames;
+        var delta = 1f / countFrames;
 
         for (var i = 0; i <= countFrames; i += 5)
         {
-            float f = (float)i / (float)countFrames;
+            float f = (float)i / countFrames;
             canvasGroup0.alpha = f;
             yield return new WaitForSeconds(delta);
         }
@@ -457,12 +455,11 @@ public class UiGameOver : MonoBehaviour
         panel1.gameObject.SetActive(true);
 
         var countFrames = 100;
-        var t = 1f;
-        var delta = t / countFrames;
+        var delta = 1f / countFrames;
 
         for (var i = 0; i <= countFrames; i += 5)
         {
-            float f = (float)i / (float)countFrames;
+            float f = (float)i / countFrames;
             canvasGroup1.alpha = f;
             yield return new WaitForSeconds(delta);
         }
@@ -472,7 +469,7 @@ public class UiGameOver : MonoBehaviour
 
         for (var i = countFrames; i >= 0; i -= 5)
         {
-            float f = (float)i / (float)countFrames;
+            float f = (float)i / countFrames;
             canvasGroup1.alpha = f;
             yield return new WaitForSeconds(delta);
         }
@@ -686,12 +683,12 @@ public class UiGameOver : MonoBehaviour
         if (BotManager.Instance.listBaseRider.Count < 5)
         {
             StateAllowGiveBonus = true;
-            PlayerDeadByNumber = BotManager.Instance.listBaseRider.Count + 1;
+            playerPlace = BotManager.Instance.listBaseRider.Count + 1;
         }
         else
         {
             StateAllowGiveBonus = false;
-            PlayerDeadByNumber = 0;
+            playerPlace = 0;
         }
     }
 
@@ -721,7 +718,7 @@ public class UiGameOver : MonoBehaviour
     }
 
     /// <summary>
-    /// PlayerDeadByNumber 0 gives no place bonus. TEAM adds bonusTeamWin on a win, so first place
+    /// playerPlace 0 gives no place bonus. TEAM adds bonusTeamWin on a win, so first place
     /// plus a win gives 400. CLASSIC returns 0.
     /// </summary>
     int GetBonusResultByCurrentMode()
@@ -730,17 +727,17 @@ public class UiGameOver : MonoBehaviour
 
         if (AllGameSceneManager.CurrentMode == GameMode.KING)
         {
-            if (PlayerDeadByNumber > 0)
+            if (playerPlace > 0)
             {
-                res = bonusKingArray[PlayerDeadByNumber - 1];
+                res = bonusKingArray[playerPlace - 1];
             }
         }
 
         if (AllGameSceneManager.CurrentMode == GameMode.TEAM)
         {
-            if (PlayerDeadByNumber > 0)
+            if (playerPlace > 0)
             {
-                res = bonusTeamArray[PlayerDeadByNumber - 1];
+                res = bonusTeamArray[playerPlace - 1];
             }
 
             if (IsVictory())

@@ -38,8 +38,8 @@ public class UiRadar : MonoBehaviour
 
 	private RuntimeDataEntity leader_DataEntity;
 
-	private float RadiusBig = 300;
-	private float RadiusSmall = 63;
+	private float worldRadius = 300;
+	private float radarRadius = 63;
 
 	void Awake()
 	{
@@ -86,7 +86,7 @@ public class UiRadar : MonoBehaviour
 
 	RectTransform GetPointRectTransform(Color color)
 	{
-		GameObject pointGameObject = Instantiate(prefabSnakePoint) as GameObject;
+		GameObject pointGameObject = Instantiate(prefabSnakePoint);
 		
 		Image pointImage = pointGameObject.GetComponent<Image>();
 		
@@ -97,10 +97,10 @@ public class UiRadar : MonoBehaviour
 		return pointGameObject.transform as RectTransform;
 	}
 
-	void UpdateDebugMap(Vector2 positionLeader, RectTransform rectTransform)
+	void UpdateDebugMap(Vector2 position, RectTransform rectTransform)
 	{
 		if (rectTransform != null)
-			rectTransform.anchoredPosition = positionLeader * (RadiusSmall / RadiusBig);
+			rectTransform.anchoredPosition = position * (radarRadius / worldRadius);
 	}
 
 	void FixedUpdate()
@@ -108,7 +108,7 @@ public class UiRadar : MonoBehaviour
 		// The world radius is refreshed every physics step and stays 300 when no border manager
 		// exists.
 		if (BorderBoxManager.Instance != null)
-			RadiusBig = BorderBoxManager.Instance.InitialRadius;
+			worldRadius = BorderBoxManager.Instance.InitialRadius;
 
 		if (me_DataEntity != null)
 		{

@@ -86,20 +86,15 @@ public class UiTop5 : MonoBehaviour {
 			{
 				if (listRider[i].riderDataEntity.id == playerRiderDataEntity.id)
 				{
-					NamePlayerList[i].color = Color.red;
-					// This second assignment replaces the red, so the player's row gets the (212,
-					// 96, 101) tint.
 					NamePlayerList[i].color = new Color32(212,  96, 101, 255);
 				}
 				else
 				{
 					NamePlayerList[i].color = new Color32(255, 255, 255, 255);
-					NamePlayerList[i].color = new Color32(255, 255, 255, 255);
 				}
 			}
 			else
 			{
-				NamePlayerList[i].color = new Color32(255, 255, 255, 255);
 				NamePlayerList[i].color = new Color32(255, 255, 255, 255);
 			}
 		}
@@ -163,12 +158,12 @@ public class UiTop5 : MonoBehaviour {
 			playersList.Add(player);
 		}
 		
-		var sortedList = playersList.OrderByDescending(player1 => player1.score);
+		var sortedList = playersList.OrderByDescending(p => p.score);
 		List<Player> finalPlayersList = new List<Player>();
 		
-		foreach (Player player2 in sortedList) {
-			finalPlayersList.Add(player2);
-			player2.riderDataEntity.rank = finalPlayersList.Count;
+		foreach (Player rankedPlayer in sortedList) {
+			finalPlayersList.Add(rankedPlayer);
+			rankedPlayer.riderDataEntity.rank = finalPlayersList.Count;
 		}
 
 		return finalPlayersList;

@@ -58,11 +58,11 @@ public class UiTopKingAndTeam : MonoBehaviour {
 			// Alive riders are the remaining bot entities plus the player if not dying. The total
 			// is countSpawnedBotsRandom plus one. Example: 7 bots left, player alive, 9 spawned
 			// gives "8/10".
-			int botsCount = BotManager.Instance.listBotRiderDataEntity.Count;
-			int lastBotId = BotManager.Instance.countSpawnedBotsRandom;
-			botsCount = botsCount + ((PlayerManager.Instance.singleRider != null && ! PlayerManager.Instance.singleRider.dieing ) ? 1 : 0);
-			lastBotId ++;
-			CounterKingText.text = botsCount + "/" + lastBotId;
+			int aliveCount = BotManager.Instance.listBotRiderDataEntity.Count;
+			int totalRiders = BotManager.Instance.countSpawnedBotsRandom;
+			aliveCount = aliveCount + ((PlayerManager.Instance.singleRider != null && ! PlayerManager.Instance.singleRider.dieing ) ? 1 : 0);
+			totalRiders ++;
+			CounterKingText.text = aliveCount + "/" + totalRiders;
 		}
 		else if (AllGameSceneManager.CurrentMode == GameMode.TEAM) {
 			int team_1Count = BotManager.Instance.listBaseRiderTeam_1.Count;
