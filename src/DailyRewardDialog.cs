@@ -69,13 +69,9 @@ public class DailyRewardDialog : Dialog
 		
 		if (cellDailyReward.stars > 0)
 		{
-			Vector3 startPosition = Vector3.zero;
-			startPosition = cellDailyReward.CenterPointTr.position;
-			
-			bonusQuantity = cellDailyReward.stars;
+			Vector3 startPosition = cellDailyReward.CenterPointTr.position;
 			
 			//------generate number of fly star randomly---------------------
-			bonusQuantity = Mathf.FloorToInt(cellDailyReward.stars / claimQuantity);
 			// Two more gems fly than claimQuantity. Example: 103 stars on day index 2 makes 5 gems
 			// of 20 each.
 			claimQuantity += 2;
@@ -83,7 +79,7 @@ public class DailyRewardDialog : Dialog
 			//-----------------------------------------------------------------
 			
 			Transform rubyBalance = GameObject.FindWithTag("RubyBalance").transform;
-			Transform ruby = rubyBalance.Find("Ruby").transform;
+			Transform ruby = rubyBalance.Find("Ruby");
 			
 			Vector3 middlePoint = CUtils.GetMiddlePoint(startPosition, ruby.position, -0.4f);
 			
@@ -93,7 +89,7 @@ public class DailyRewardDialog : Dialog
 			
 			for (int i = 0; i < claimQuantity; i ++)
 			{
-				GameObject gameObj = Instantiate(rubyFly) as GameObject;
+				GameObject gameObj = Instantiate(rubyFly);
 				gameObj.transform.position = route[0];
 				gameObj.transform.SetParent(rubyFlyContainer);
 				
@@ -156,8 +152,7 @@ public class DailyRewardDialog : Dialog
 
 	private void DayCheck()
 	{
-		string lastDateRewardSTR = Prefs.dailyRewardLastDate;
-		int difference = TimeProvider.GetDifferenceDays(lastDateRewardSTR);
+		int difference = TimeProvider.GetDifferenceDays(Prefs.dailyRewardLastDate);
 		// Only a difference of exactly one day extends the streak. Any other value, including 0,
 		// resets it to day 0.
 		if (difference == 1)
@@ -176,10 +171,8 @@ public class DailyRewardDialog : Dialog
 	
 	private	void WriteLastDateReward()
 	{
-		DateTime dateRewardDT = TimeProvider.LastReceovedDateTime;
 		// Written in current-culture format, so GetDifferenceDays must read the same format.
-		string dateRewardSTR = Convert.ToString(dateRewardDT);
-		Prefs.dailyRewardLastDate = dateRewardSTR;
+		Prefs.dailyRewardLastDate = Convert.ToString(TimeProvider.LastReceovedDateTime);
 	}
 	
 	private void GiveGift()

@@ -51,18 +51,17 @@ public class DateBaseNamesManager : MonoBehaviour
 	{
 		if (fLines != null)
 		{
-			int highest = fLines.Count;
-			int randomModel = UnityEngine.Random.Range(0, highest);
-			string thisFirstName = fLines[randomModel];
+			int randomIndex = UnityEngine.Random.Range(0, fLines.Count);
+			string randomName = fLines[randomIndex];
 
-			if (!string.IsNullOrEmpty(thisFirstName))
+			if (!string.IsNullOrEmpty(randomName))
 			{
 				// Names are cut to lenght characters. The fallback is "sticks " plus 0 to 998.
-				if (thisFirstName.Length > lenght)
+				if (randomName.Length > lenght)
 				{
-					thisFirstName = thisFirstName.Substring(0, lenght);
+					randomName = randomName.Substring(0, lenght);
 				}
-				return thisFirstName;
+				return randomName;
 			}
 			else
 				return "sticks " + UnityEngine.Random.Range(0, 999);

@@ -135,8 +135,8 @@ public class GameModeController : MonoBehaviour
     {
         // The button needs a child named "Lock" directly under it. Find returns null otherwise and
         // the next line throws.
-        Transform modeButtonLockGO = modeButtonGO.transform.Find("Lock");
-        modeButtonLockGO.gameObject.SetActive(false);
+        Transform lockTransform = modeButtonGO.transform.Find("Lock");
+        lockTransform.gameObject.SetActive(false);
     }
 
     public void InitUnlockModeButtonGO()

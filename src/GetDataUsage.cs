@@ -24,7 +24,7 @@ public class GetDataUsage : MonoBehaviour
         }
         else
         {
-            m_lastFramerate = (float)m_frameCounter / m_timeCounter;
+            m_lastFramerate = m_frameCounter / m_timeCounter;
             m_frameCounter = 0;
             m_timeCounter = 0.0f;
         }
@@ -36,7 +36,7 @@ public class GetDataUsage : MonoBehaviour
         float msec = deltaTime * 1000.0f;
         float fps = 1.0f / deltaTime;
 
-        string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps); ;
+        string text = string.Format("{0:0.0} ms ({1:0.} fps)", msec, fps);
         // Rewritten every frame.
         fpsText.text = text;
     }

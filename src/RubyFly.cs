@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class RubyFly : MonoBehaviour
 {
     private int startBallance;
-    private int lastAmountBallance;
+    private int claimAmount;
     private bool isDestroyed;
     /// <summary>
     /// Shrinks for 0.15 s, then the object is destroyed, with no credit to the balance.
@@ -48,17 +48,17 @@ public class RubyFly : MonoBehaviour
             image.enabled = false;
         }
 
-        var objs = gameObject.GetComponentsInChildren<Text>();
-        foreach (var obj in objs)
+        var texts = gameObject.GetComponentsInChildren<Text>();
+        foreach (var text in texts)
         {
-            obj.enabled = false;
+            text.enabled = false;
         }
     }
 
     private IEnumerator ClaimEffect(int ruby)
     {
         startBallance = CurrencyController.GetBalance();
-        lastAmountBallance = ruby;
+        claimAmount = ruby;
         float allTime = 1f;
         float minTimeDelay = 0.1f;
 
@@ -97,7 +97,7 @@ public class RubyFly : MonoBehaviour
 
         // This is set before Destroy so that OnDestroy skips its top-up on normal completion.
         isDestroyed = true;
-        Destroy(transform.gameObject);
+        Destroy(gameObject);
 
     }
 
@@ -110,11 +110,11 @@ public class RubyFly : MonoBehaviour
             int currentBallance = CurrencyController.GetBalance();
             int deltaBallance = currentBallance - startBallance;
 
-            int canReceived = lastAmountBallance - deltaBallance;
+            int missingAmount = claimAmount - deltaBallance;
 
-            if (canReceived > 0)
+            if (missingAmount > 0)
             {
-                CurrencyController.CreditBalance(canReceived);
+                CurrencyController.CreditBalance(missingAmount);
             }
         }
         

@@ -64,21 +64,21 @@ public class UiFlyingGemPanel : MonoBehaviour
     public void ClaimEffect(int bonusQuantity)
     {
         var startPos = startPositionTr.position;
-        var targetPos = rubyBalanceTr.Find("Ruby").transform;
-        var controllPoint = CUtils.GetMiddlePoint(startPos, targetPos.position, -0.4f);
+        var rubyTarget = rubyBalanceTr.Find("Ruby").transform;
+        var controllPoint = CUtils.GetMiddlePoint(startPos, rubyTarget.position, -0.4f);
 
-        var starFlyContainerSC = GameObject.FindWithTag("RubyFlyContainer").transform;
+        var container = GameObject.FindWithTag("RubyFlyContainer").transform;
 
         // The middle control point bends the one-second move into a curve instead of a straight
         // line.
-        Vector3[] path = { startPos, controllPoint, targetPos.position };
+        Vector3[] path = { startPos, controllPoint, rubyTarget.position };
 
-        var _starFly = Instantiate(rubyFlyPrefab);
-        _starFly.transform.SetParent(starFlyContainerSC);
+        var rubyFly = Instantiate(rubyFlyPrefab);
+        rubyFly.transform.SetParent(container);
 
-        _starFly.transform.position = startPos;
-        iTween.MoveTo(_starFly, iTween.Hash("path", path, "time", 1f, "oncomplete", "OnMoveCompleteWithCountRuby", "oncompleteparams", bonusQuantity));
+        rubyFly.transform.position = startPos;
+        iTween.MoveTo(rubyFly, iTween.Hash("path", path, "time", 1f, "oncomplete", "OnMoveCompleteWithCountRuby", "oncompleteparams", bonusQuantity));
         // The gem reaches full scale in 0.3 s, while its flight takes 1 s.
-        iTween.ScaleTo(_starFly, iTween.Hash("scale", Vector3.one, "time", 0.3f));
+        iTween.ScaleTo(rubyFly, iTween.Hash("scale", Vector3.one, "time", 0.3f));
     }
 }

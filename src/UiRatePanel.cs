@@ -80,14 +80,12 @@ public class UiRatePanel : MonoBehaviour
 
 	private int GetCountCurrentStars ()
 	{
-		float oneSegment = 1f / (float)countAllStars;
+		float oneSegment = 1f / countAllStars;
 		// A star counts once the slider is a third of the way into its segment. With 5 stars the
 		// segment is 0.2, so 0.07 gives 1, 0.5 gives 3 and 1.0 gives 5.
-		float halfSegment = (2f * oneSegment) / 3f;
+		float twoThirdsSegment = (2f * oneSegment) / 3f;
 
-		int countCurrentStars = (int)((starsSlider.value + halfSegment) / oneSegment);
-
-		return countCurrentStars;
+		return (int)((starsSlider.value + twoThirdsSegment) / oneSegment);
 	}
 
 	private void OpenRateURL()

@@ -34,7 +34,7 @@ public class UiSkin : MonoBehaviour {
 		// tab.
 		AllScrollViewOff();
 		OnWeaponButton();
-		StartCoroutine(UpdateScrollRect0());
+		StartCoroutine(UpdateScrollRect());
 	}
 	
 	public void AllScrollViewOn()
@@ -100,7 +100,7 @@ public class UiSkin : MonoBehaviour {
 		EquipmentUi.Instance.SetToBaseCharacter();
 	}
 	
-	public IEnumerator UpdateScrollRect0() {
+	public IEnumerator UpdateScrollRect() {
 		// Force a layout pass and wait 0.25 s so content sizes have settled before the scrollbars
 		// are reset.
 		Canvas.ForceUpdateCanvases();

@@ -143,7 +143,7 @@ namespace CnControls
             // it under the finger. With neither flag set, the stick is not moved here.
             if (isArrowJoystick)
             {
-                OnDrag_Arrow2(worldJoystickPosition);
+                MoveStickWithFinger(worldJoystickPosition);
             }
             else if(isSimpleJoystick)
             {
@@ -151,23 +151,23 @@ namespace CnControls
             }
 
             // A locked axis is pinned to the current centre, so its value stays 0.
-            var _temp = _stickTransform.anchoredPosition;
+            var stickPosition = _stickTransform.anchoredPosition;
             if((JoystickMoveAxis & ControlMovementDirection.Horizontal) == 0)
             {
-                _temp.x = _intermediateStickPosition.x;
+                stickPosition.x = _intermediateStickPosition.x;
             }
             if((JoystickMoveAxis & ControlMovementDirection.Vertical) == 0)
             {
-                _temp.y = _intermediateStickPosition.y;
+                stickPosition.y = _intermediateStickPosition.y;
             }
-            _stickTransform.anchoredPosition = _temp;
+            _stickTransform.anchoredPosition = stickPosition;
             
-            var difference = new Vector2(_temp.x, _temp.y) - _intermediateStickPosition;
-            float tempMagiitude = difference.magnitude;
+            var difference = stickPosition - _intermediateStickPosition;
+            float differenceMagnitude = difference.magnitude;
             // A zero difference gives NaN here. It is only used when the magnitude exceeds
             // MovementRange.
-            Vector2 differenceNormalized = difference/tempMagiitude;
-            if (tempMagiitude > MovementRange)
+            Vector2 differenceNormalized = difference/differenceMagnitude;
+            if (differenceMagnitude > MovementRange)
             {
                 // The base follows the finger. With range 50 and an 80-unit drag, the base and
                 // centre shift 30 toward the finger, so the stick stays exactly 50 from centre.
@@ -187,18 +187,18 @@ namespace CnControls
             }
 
             var _dragPosition = _stickTransform.anchoredPosition;
-            var normalizedValueOfTheDrag = new Vector2(_dragPosition.x, _dragPosition.y) - _intermediateStickPosition;
+            var normalizedValueOfTheDrag = _dragPosition - _intermediateStickPosition;
             // The clamp keeps the axes in [-1, 1]. With sensitivity 1 and range 50, a 25-unit
             // offset gives 0.5.
             float horizontalValue = Mathf.Clamp(normalizedValueOfTheDrag.x*_oneOverMovementRange, -1f, 1f);
-            float verticalVlaue = Mathf.Clamp(normalizedValueOfTheDrag.y*_oneOverMovementRange, -1f, 1f);
+            float verticalValue = Mathf.Clamp(normalizedValueOfTheDrag.y*_oneOverMovementRange, -1f, 1f);
             HorizintalAxis.Value = horizontalValue;
-            VerticalAxis.Value = verticalVlaue;
+            VerticalAxis.Value = verticalValue;
 
             if (isArrowJoystick)
             {
                 // Gets the unclamped difference, so the arrow can extend beyond MovementRange.
-                OnDrag_Arrow3(difference, horizontalValue, verticalVlaue);
+                UpdateArrowTarget(difference, horizontalValue, verticalValue);
             }
         }
         public void OnPointerUp(PointerEventData eventData)
@@ -224,7 +224,7 @@ namespace CnControls
             OnPointerDown_Arrow();
             if (isArrowJoystick)
             {
-                OnPointerDown_Arrow2(eventData);
+                BeginArrowDrag(eventData);
             }
              else if (isSimpleJoystick)
             {
@@ -378,7 +378,7 @@ namespace CnControls
         {
             arrowMoveFor  += new Vector3(0, 2f, 0);
             if (arrowImg.color.a > 0
-                && anim.GetComponent<Animation>() ["FadeArrow"].speed != 1)
+                && anim["FadeArrow"].speed != 1)
             {
                 Invoke("ArrowMoveForward", 0.01f);
             } else
@@ -410,13 +410,13 @@ namespace CnControls
         {
             if (!firstTapDone)
             {
-                Vector3 tmp = snakeHead.up;
+                Vector3 headUp = snakeHead.up;
                 RectTransformUtility.ScreenPointToWorldPointInRectangle(_stickTransform,
-                   eventData.position + new Vector2(tmp.x * (screenHeight / 22), tmp.y * (screenHeight / 22)), CurrentEventCamera, out worldJoystickPosition);
-                fakeArrowPos = new Vector2(tmp.x * (screenHeight / 22), tmp.y * (screenHeight / 22));
+                   eventData.position + new Vector2(headUp.x * (screenHeight / 22), headUp.y * (screenHeight / 22)), CurrentEventCamera, out worldJoystickPosition);
+                touchOffset = new Vector2(headUp.x * (screenHeight / 22), headUp.y * (screenHeight / 22));
             } else
             {
-                RectTransformUtility.ScreenPointToWorldPointInRectangle(_stickTransform, eventData.position + fakeArrowPos, CurrentEventCamera, out worldJoystickPosition);
+                RectTransformUtility.ScreenPointToWorldPointInRectangle(_stickTransform, eventData.position + touchOffset, CurrentEventCamera, out worldJoystickPosition);
             }
         }
 
@@ -424,44 +424,44 @@ namespace CnControls
         /// Stick position is its start position plus the finger's world displacement since the
         /// press.
         /// </summary>
-        private void OnDrag_Arrow2(Vector3 worldJoystickPosition)
+        private void MoveStickWithFinger(Vector3 worldJoystickPosition)
         {
             _stickTransform.position = worldJoystickPosition - firstPos + startPosOfJoiystic;
         }
 
         int screenHeight;
-        Vector2 fakeArrowPos;
+        Vector2 touchOffset;
 
         /// <summary>
         /// Arrow distance is arrowMin + arrowSpeed*arrowMax + head scale*10. The value arrowSpeed
         /// is the larger scaled axis offset and is not clamped. For example, a 100-unit offset with
         /// range 50 and sensitivity 0.3 gives 0.6, so the distance is 10+90+scale*10.
         /// </summary>
-        private void OnDrag_Arrow3(Vector2 difference, float horizontalValue, float verticalValue)
+        private void UpdateArrowTarget(Vector2 difference, float horizontalValue, float verticalValue)
         {
             float arrowSpeed = 0;
             if (Math.Abs(difference.x * _oneOverMovementRange) > Math.Abs(difference.y * _oneOverMovementRange))
             {
-                arrowSpeed = (float)Math.Abs(difference.x * _oneOverMovementRange);
+                arrowSpeed = Math.Abs(difference.x * _oneOverMovementRange);
             } else
             {
-                arrowSpeed = (float)Math.Abs(difference.y * _oneOverMovementRange);
+                arrowSpeed = Math.Abs(difference.y * _oneOverMovementRange);
             }
 
             if (snakeHead != null)
             {
                 if (Math.Abs(horizontalValue) > 0 || Math.Abs(verticalValue) > 0)
                 {
-                    // Later drags in this touch reuse fakeArrowPos instead of reading the head
+                    // Later drags in this touch reuse touchOffset instead of reading the head
                     // again.
                     firstTapDone = true;
                     Vector2 direction = _stickTransform.position - _baseTransform.position;
 
-                    float a = _stickTransform.position.y < _baseTransform.position.y ? -1f : 1f;
+                    float angleSign = _stickTransform.position.y < _baseTransform.position.y ? -1f : 1f;
                     // Vector2.Angle is unsigned (0 to 180), so the sign comes from whether the
                     // stick is below the base. The -90 makes a stick straight above the base give
                     // rotation 0, along the pivot's local +y where the arrow sits.
-                    lastArrowRotation = new Vector3(0, 0, Vector2.Angle(Vector2.right, direction) * a - 90);
+                    lastArrowRotation = new Vector3(0, 0, Vector2.Angle(Vector2.right, direction) * angleSign - 90);
                     lastArrowPosition = new Vector3(0, arrowMin + (arrowSpeed) * arrowMax + snakeHead.localScale.y * 10);
                 } else
                 {
@@ -492,8 +492,8 @@ namespace CnControls
                     anim.Stop();
                     // Plays the fade backward from 0.6 to fade the arrow out. The push forward
                     // starts 0.2 s later.
-                    anim.GetComponent<Animation>() ["FadeArrow"].time = 0.6f;
-                    anim.GetComponent<Animation>() ["FadeArrow"].speed = -1;
+                    anim["FadeArrow"].time = 0.6f;
+                    anim["FadeArrow"].speed = -1;
                     anim.Play("FadeArrow");
                     Invoke("ArrowMoveForward", 0.2f);
                 } else
@@ -521,9 +521,9 @@ namespace CnControls
                     arrow.localScale = new Vector3(0.8f, 0.8f, 0.8f);
 
                     anim.Stop();
-                    anim.GetComponent<Animation>() ["FadeArrow"].time = 0f;
+                    anim["FadeArrow"].time = 0f;
                     // A speed of 1 also ends any pending ArrowMoveForward loop.
-                    anim.GetComponent<Animation>() ["FadeArrow"].speed = 1;
+                    anim["FadeArrow"].speed = 1;
                     anim.Play("FadeArrow");
                 } else
                 {
@@ -532,14 +532,14 @@ namespace CnControls
             }
         }
 
-        private void OnPointerDown_Arrow2(PointerEventData eventData)
+        private void BeginArrowDrag(PointerEventData eventData)
         {
             CurrentEventCamera = eventData.pressEventCamera ?? CurrentEventCamera;
 
             Vector3 worldJoystickPosition;
             RectTransformUtility.ScreenPointToWorldPointInRectangle(_stickTransform, eventData.position, CurrentEventCamera, out worldJoystickPosition);
 
-            // Stores the press point and the stick's start, so OnDrag_Arrow2 moves the stick
+            // Stores the press point and the stick's start, so MoveStickWithFinger moves the stick
             // relative to the finger. The immediate drag makes the arrow respond on press.
             firstPos = worldJoystickPosition;
             startPosOfJoiystic = _stickTransform.position;
