@@ -142,9 +142,9 @@ public static partial class GameHost
         string arg = p.Length > 1 ? p[1] : null;
 
         var flags = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
-        var game = c.GetType().GetMethods(flags).Where(m => m.DeclaringType.Assembly == typeof(Rider).Assembly).ToList();
-        var methods = game.Where(m => m.Name == name).ToList();
-        if (methods.Count == 0) methods = game.Where(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
+        var gameMethods = c.GetType().GetMethods(flags).Where(m => m.DeclaringType.Assembly == typeof(Rider).Assembly).ToList();
+        var methods = gameMethods.Where(m => m.Name == name).ToList();
+        if (methods.Count == 0) methods = gameMethods.Where(m => string.Equals(m.Name, name, StringComparison.OrdinalIgnoreCase)).ToList();
         if (methods.Count == 0) throw new MissingMethodException(c.GetType().Name + " has no method " + name);
         int given = arg == null ? 0 : 1;
         MethodInfo method = methods.OrderBy(m => Math.Abs(m.GetParameters().Length - given)).First();

@@ -81,8 +81,8 @@ public static partial class GameHost
         toast.gameObject.AddComponent<Animator>();
         toast.messageTransform.gameObject.AddComponent<Text>();
 
-        var quit = Add<UiQuitPanel>(always, null, "targetPanelBgImage<targetPanel");
-        Label(quit.targetPanel, "Quit?");
+        var quitPanel = Add<UiQuitPanel>(always, null, "targetPanelBgImage<targetPanel");
+        Label(quitPanel.targetPanel, "Quit?");
 
         var rate = Add<UiRatePanel>(always, null,
             "subPanel1<targetPanel subPanel2<targetPanel starsSlider<subPanel1 rateButtonGO<subPanel1 listStartGO<subPanel1 listStartGO=5");

@@ -1,4 +1,4 @@
-// Job tests of the home screen and the always-on panels (jobs 1-4, 14-18), through GameHost's typed commands.
+// Job tests of the home screen and the always-on panels, through GameHost's typed commands.
 using System;
 using System.Linq;
 using CnControls;

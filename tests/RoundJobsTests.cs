@@ -1,4 +1,4 @@
-// Job tests of the rounds (jobs 5-10): classic, king, team, start bigger, interstitials, missions.
+// Job tests of the rounds: classic, king, team, start bigger, interstitials, missions.
 using System;
 using System.Linq;
 using UnityEngine;

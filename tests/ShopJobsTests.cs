@@ -1,4 +1,4 @@
-// Job tests of the gem rewards and spending (jobs 11-13): daily reward, skins, store.
+// Job tests of the gem rewards and spending: daily reward, skins, store.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Job tests of the editor tools and on-screen diagnostics (jobs 19-22), each built alone on a fresh engine.
+// Job tests of the editor tools and on-screen diagnostics, each built alone on a fresh engine.
 using System;
 using System.IO;
 using System.Linq;

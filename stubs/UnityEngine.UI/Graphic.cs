@@ -3,7 +3,7 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UnityEngine.EventSystems.UIBehaviour
     {
-        public Color color = new Color(1f, 1f, 1f, 1f);
+        public Color color = Color.white;
     }
 
     public abstract class MaskableGraphic : Graphic { }
