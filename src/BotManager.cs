@@ -117,7 +117,7 @@ public class BotManager : MonoBehaviour
         // The ranking leaves out the starting points, as the player's score does.
         riderDataEntity.scoreAddition = -config.startingPoints;
 
-        GameObject riderGo = Factory.riderDeveloper.Create(riderDataEntity);
+        GameObject riderGo = Factory.riderFactory.Create(riderDataEntity);
         riderGo.transform.parent = transform;
         Rider rider = riderGo.GetComponent<Rider>();
 

@@ -5,9 +5,9 @@ using UnityEngine;
 /// </summary>
 public class Factory
 {
-    public static RiderFactory riderDeveloper = new RiderFactory();
-    public static FoodFactory foodDeveloper = new FoodFactory();
-    public static PowerUpFactory powerUpDeveloper = new PowerUpFactory();
+    public static RiderFactory riderFactory = new RiderFactory();
+    public static FoodFactory foodFactory = new FoodFactory();
+    public static PowerUpFactory powerUpFactory = new PowerUpFactory();
     public static BgElementFactory bgElementFactory = new BgElementFactory();
 }
 public class BgElementFactory :  IFactory

@@ -74,7 +74,7 @@ public class FoodManager : MonoBehaviour
 
     private void Spawn(FoodDataEntity foodDataEntity)
     {
-        GameObject foodGo = Factory.foodDeveloper.Create(foodDataEntity);
+        GameObject foodGo = Factory.foodFactory.Create(foodDataEntity);
         foodGo.transform.parent = transform;
     }
 

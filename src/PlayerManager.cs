@@ -91,7 +91,7 @@ public class PlayerManager : MonoBehaviour
         }
         nameSetProfile = riderDataEntity.setProfile.nameSetProfile;
 
-        GameObject riderGo = Factory.riderDeveloper.Create(riderDataEntity);
+        GameObject riderGo = Factory.riderFactory.Create(riderDataEntity);
         riderGo.transform.parent = transform;
         singleRider = riderGo.GetComponent<Rider>();
         singleRider.UpdateUserGameData(new UserGameData { stateStartBigger = PlayerInfo.startBigger });

@@ -185,7 +185,7 @@ public class PowerUpManager : MonoBehaviour
     }
     void Spawn(PowerUpDataEntity powerUpDataEntity)
     {
-        GameObject powerUpGo = Factory.powerUpDeveloper.Create(powerUpDataEntity);
+        GameObject powerUpGo = Factory.powerUpFactory.Create(powerUpDataEntity);
         powerUpGo.transform.parent = transform;
         PowerUp powerUpScript = powerUpGo.GetComponent<PowerUp>();
         SetSprite(powerUpGo, powerUpDataEntity);
