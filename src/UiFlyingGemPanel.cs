@@ -64,7 +64,7 @@ public class UiFlyingGemPanel : MonoBehaviour
     public void ClaimEffect(int bonusQuantity)
     {
         var startPos = startPositionTr.position;
-        var rubyTarget = rubyBalanceTr.Find("Ruby").transform;
+        var rubyTarget = rubyBalanceTr.Find("Ruby");
         var controllPoint = CUtils.GetMiddlePoint(startPos, rubyTarget.position, -0.4f);
 
         var container = GameObject.FindWithTag("RubyFlyContainer").transform;
